@@ -1,0 +1,78 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// Pickup that raises the level of one randomly chosen equipped weapon below LevelMax.
+/// </summary>
+public class LevelUpItem : BaseItem
+{
+	private tk2dSprite avatar;
+
+	public override void Init (Transform parent)
+	{
+		base.Init(parent);
+		avatar = GetComponent<tk2dSprite>();
+		rigidbody.useGravity = true;
+	}
+
+	public override void GetShoot ()
+	{
+		base.GetShoot ();
+	}
+
+	public override void OnCollisionEnter(Collision coll)
+	{
+		base.OnCollisionEnter(coll);
+		if(((Transform)coll.transform).tag.Equals("Player"))
+		{
+			AudioManager.Instance.PlayEffectSound(CharacterType.SoundEffectType.ITEM);
+			avatar.SetSprite("pu_lvup");
+			StartCoroutine(LevelUpCurrentWeapon());
+		}
+	}
+
+	private IEnumerator LevelUpCurrentWeapon()
+	{
+		StartCoroutine(GetItemEffect());
+		int[] listActivedWeapon = SaveManager.MyProfile.ListActiveWeapon;
+        ArrayList totalActive = new ArrayList();
+		ArrayList totalActiveNonMax = new ArrayList();
+		for(int i = 0; i < listActivedWeapon.Length; i ++)
+		{
+			// A slot value of -1 marks an empty slot.
+			if(listActivedWeapon[i] > -1)
+			{
+				// totalActive holds weapon types and totalActiveNonMax holds slot indices. They
+				// are kept parallel so one random index picks both.
+				if(SaveManager.MyProfile.GetLevel((WeaponType)listActivedWeapon[i]) < WeaponDataTemp.LevelMax)
+				{
+					totalActive.Add(listActivedWeapon[i]);
+					totalActiveNonMax.Add(i);
+				}
+			}
+		}
+
+		// If every equipped weapon is maxed or the slots are empty, nothing levels up.
+		if(totalActive.Count > 0)
+		{
+			int weaponLUIndex = Random.Range(0, totalActive.Count);
+			int weaponTypeSelected = (int)totalActive[weaponLUIndex];
+			WeaponType weaponType = (WeaponType)weaponTypeSelected;
+			int newLevel = SaveManager.MyProfile.GetLevel(weaponType) + 1;
+			SaveManager.MyProfile.SetLevel(newLevel, weaponType);
+			int index = (int)totalActiveNonMax[weaponLUIndex];
+			// The slot index must also index player.WeaponList.
+			WeaponBase weapon = (WeaponBase)CharacterManager.Instance.player.WeaponList[index];
+			// Weapon data is reloaded so the new level takes effect immediately.
+			weapon.InitData(WeaponDataTemp.GetWeaponData(weaponType));
+			HUDManager.Instance.PlayLevelUpWeaponEffect(index, weapon);
+		}
+		yield return null;
+	}
+
+	public override IEnumerator GetItemEffect ()
+	{
+        StartCoroutine(base.GetItemEffect());
+		yield return null;
+	}
+}
