@@ -261,7 +261,7 @@ public class HUDManager : MonoBehaviour
             mReloadList.Remove(gunID);
             // Current ammo is set to the number after "/" in the max label.
             TxtBulletCurrent[gunID].text = TxtBulletMax[gunID].text.Split('/')[1];
-            CharacterManager.Instance.player.WeaponList[gunID].IsReloading = false;
+            ((WeaponBase)CharacterManager.Instance.player.WeaponList[gunID]).IsReloading = false;
         }
     }
 

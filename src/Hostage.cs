@@ -54,7 +54,7 @@ public class Hostage : CharacterEntity
         playerTransform = CharacterManager.Instance.player.transform;
         Speed = 1050.0f;
         OrgSpeed = Speed;
-        CurrentCharacterType = CharacterType.CharacterTypeEnum.HOSTAGE;
+        CurrentCharacterType = CharacterType.HOSTAGE;
         listEnemies = CharacterManager.Instance.ListEnemies;
         isFreedom = false;
 
@@ -81,10 +81,10 @@ public class Hostage : CharacterEntity
 
                 switch(CurrentActionType)
                 {
-                    case CharacterType.ActionType.IDLE:
+                    case ActionType.IDLE:
                         Idle();
                         break;
-                    case CharacterType.ActionType.RUN_FORWARD:
+                    case ActionType.RUN_FORWARD:
                         Move();
                         break;
                 }
@@ -107,7 +107,7 @@ public class Hostage : CharacterEntity
             // player and runs right.
             if(GameManager.Instance.gameCamera.WorldToScreenPoint(transform.position).x <= 0)
             {
-                CurrentActionType = CharacterType.ActionType.RUN_FORWARD;
+                CurrentActionType = ActionType.RUN_FORWARD;
                 targetPosition = new Vector3(playerTransform.position.x + Random.Range(5.0f, 20.0f), playerTransform.position.y, playerTransform.position.z);
                 // Horizontal speed is fixedDeltaTime * Speed, for example 0.02 * 1050 = 21 units
                 // per second. Vertical velocity is kept so gravity still acts.
@@ -128,12 +128,12 @@ public class Hostage : CharacterEntity
             }
             else
             {
-                CurrentActionType = CharacterType.ActionType.IDLE;
+                CurrentActionType = ActionType.IDLE;
             }
         }
         else
         {
-            CurrentActionType = CharacterType.ActionType.IDLE;
+            CurrentActionType = ActionType.IDLE;
         }
     }
 
@@ -141,13 +141,13 @@ public class Hostage : CharacterEntity
     {
         // An idle hostage follows only while the player is moving, choosing a spot within 15 units
         // of the player.
-        if(CharacterManager.Instance.player.CurrentActionType == CharacterType.ActionType.RUN_BACK 
-           || CharacterManager.Instance.player.CurrentActionType == CharacterType.ActionType.RUN_FORWARD
-           || CharacterManager.Instance.player.CurrentActionType == CharacterType.ActionType.RUSH)
+        if(CharacterManager.Instance.player.CurrentActionType == ActionType.RUN_BACK 
+           || CharacterManager.Instance.player.CurrentActionType == ActionType.RUN_FORWARD
+           || CharacterManager.Instance.player.CurrentActionType == ActionType.RUSH)
         {
             targetPosition = new Vector3(playerTransform.position.x + Random.Range(-15.0f, 15.0f)
                 , playerTransform.position.y, playerTransform.position.z);
-            CurrentActionType = CharacterType.ActionType.RUN_FORWARD;
+            CurrentActionType = ActionType.RUN_FORWARD;
         }
         
     }
@@ -207,7 +207,7 @@ public class Hostage : CharacterEntity
 
     public void Rescue()
     {
-        AudioManager.Instance.PlayEffectSound(CharacterType.SoundEffectType.OPEN_JAIL);
+        AudioManager.Instance.PlayEffectSound(SoundEffectType.OPEN_JAIL);
         // At 10 hostages, the one with the lowest CurrentHp is sent home before this one is added.
         // Every entry must be a Hostage for the cast to work.
         if(CharacterManager.Instance.ListHostage.size == 10)
@@ -233,7 +233,7 @@ public class Hostage : CharacterEntity
             info.transform.position = new Vector3(info.transform.position.x, transform.position.y + 8, info.transform.position.z);
         }
 
-        CurrentActionType = CharacterType.ActionType.RUN_FORWARD;
+        CurrentActionType = ActionType.RUN_FORWARD;
         // The hostage takes the player's layer once freed.
         gameObject.layer = playerTransform.gameObject.layer;
 
@@ -272,10 +272,10 @@ public class Hostage : CharacterEntity
 
         // A hit stops movement and plays Hit. HitCompleteDelegate returns the hostage to Idle when
         // the clip ends.
-        if(CurrentActionType == CharacterType.ActionType.IDLE || CurrentActionType == CharacterType.ActionType.RUSH 
-           || CurrentActionType == CharacterType.ActionType.RUN_FORWARD || CurrentActionType == CharacterType.ActionType.RUN_BACK)
+        if(CurrentActionType == ActionType.IDLE || CurrentActionType == ActionType.RUSH 
+           || CurrentActionType == ActionType.RUN_FORWARD || CurrentActionType == ActionType.RUN_BACK)
         {
-            CurrentActionType = CharacterType.ActionType.IDLE;
+            CurrentActionType = ActionType.IDLE;
             CurrentAnimator.Play("Hit");
             CurrentAnimator.AnimationCompleted = HitCompleteDelegate;
         }
@@ -295,7 +295,7 @@ public class Hostage : CharacterEntity
     /// <summary>
     /// An animation plays only on a state change. Every state except RUN_FORWARD shows Idle.
     /// </summary>
-    public override CharacterType.ActionType CurrentActionType
+    public override ActionType CurrentActionType
     {
         get
         {
@@ -309,10 +309,10 @@ public class Hostage : CharacterEntity
 
                 switch(base.CurrentActionType)
                 {
-                    case CharacterType.ActionType.RUN_FORWARD:
+                    case ActionType.RUN_FORWARD:
                         CurrentAnimator.Play("Run");
                         break;
-                    case CharacterType.ActionType.IDLE:
+                    case ActionType.IDLE:
                         CurrentAnimator.Play("Idle");
                         break;
                     default:
@@ -389,7 +389,7 @@ public class Hostage : CharacterEntity
     {
         IsWeak = true;
         CharacterManager.Instance.DeleteHostage(this);
-        CurrentActionType = CharacterType.ActionType.RUN_FORWARD;
+        CurrentActionType = ActionType.RUN_FORWARD;
         if(CurrentWeapon != null)
         {
             Destroy(CurrentWeapon.gameObject);

@@ -24,12 +24,12 @@ public class HpItem : BaseItem
 		if(((Transform)coll.transform).tag.Equals("Player"))
 		{
             // A dead player gets no sound and no heal.
-            if(CharacterManager.Instance.player.CurrentActionType == CharacterType.ActionType.DIED 
+            if(CharacterManager.Instance.player.CurrentActionType == ActionType.DIED 
                || CharacterManager.Instance.player.CurrentHp <= 0)
             {
                 return;
             }
-            AudioManager.Instance.PlayEffectSound(CharacterType.SoundEffectType.ITEM);
+            AudioManager.Instance.PlayEffectSound(SoundEffectType.ITEM);
 			avatar.SetSprite("pu_hp");
             StartCoroutine(RecoveryHpForPlayer());
 		}
@@ -37,7 +37,7 @@ public class HpItem : BaseItem
 
     private IEnumerator RecoveryHpForPlayer()
     {
-        if(CharacterManager.Instance.player.CurrentActionType == CharacterType.ActionType.DIED
+        if(CharacterManager.Instance.player.CurrentActionType == ActionType.DIED
            || CharacterManager.Instance.player.CurrentHp <= 0)
         {
             yield break;

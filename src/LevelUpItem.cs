@@ -25,7 +25,7 @@ public class LevelUpItem : BaseItem
 		base.OnCollisionEnter(coll);
 		if(((Transform)coll.transform).tag.Equals("Player"))
 		{
-			AudioManager.Instance.PlayEffectSound(CharacterType.SoundEffectType.ITEM);
+			AudioManager.Instance.PlayEffectSound(SoundEffectType.ITEM);
 			avatar.SetSprite("pu_lvup");
 			StartCoroutine(LevelUpCurrentWeapon());
 		}

@@ -176,7 +176,7 @@ public class PistolEnemy : BaseEnemy
 		}
 	}
 	
-	public override EnemyLib.ActionType CurrentActionType 
+	public override ActionType CurrentActionType 
 	{
 		get {
 			return base.CurrentActionType;

@@ -216,7 +216,7 @@ public class RobotEnemy : BaseEnemy {
 		}
 	}
 	
-	public override EnemyLib.ActionType CurrentActionType 
+	public override ActionType CurrentActionType 
 	{
 		get {
 			return base.CurrentActionType;

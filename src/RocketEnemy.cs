@@ -174,7 +174,7 @@ public class RocketEnemy : BaseEnemy
 		}
 	}
 	
-	public override EnemyLib.ActionType CurrentActionType 
+	public override ActionType CurrentActionType 
 	{
 		get {
 			return base.CurrentActionType;

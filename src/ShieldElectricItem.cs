@@ -26,12 +26,12 @@ public class ShieldElectricItem : BaseItem
 		if(((Transform)coll.transform).tag.Equals("Player"))
 		{
             // A dead player gets no sound and no shield.
-            if(CharacterManager.Instance.player.CurrentActionType == CharacterType.ActionType.DIED 
+            if(CharacterManager.Instance.player.CurrentActionType == ActionType.DIED 
                || CharacterManager.Instance.player.CurrentHp <= 0)
             {
                 return;
             }
-			AudioManager.Instance.PlayEffectSound(CharacterType.SoundEffectType.ITEM);
+			AudioManager.Instance.PlayEffectSound(SoundEffectType.ITEM);
 			avatar.SetSprite("pu_shield");
 			StartCoroutine(RecoveryHpForPlayer());
 		}
@@ -39,7 +39,7 @@ public class ShieldElectricItem : BaseItem
 
     private IEnumerator RecoveryHpForPlayer()
     {
-        if(CharacterManager.Instance.player.CurrentActionType == CharacterType.ActionType.DIED
+        if(CharacterManager.Instance.player.CurrentActionType == ActionType.DIED
            || CharacterManager.Instance.player.CurrentHp <= 0)
         {
             yield break;

@@ -15,8 +15,8 @@ public class TankEnemy : BaseEnemy
     {
         base.Init (inputs);
         chainAnimator = Utilizer.FindChildByName(MyTransform, "Chain").GetComponent<tk2dSpriteAnimator>();
-        CurrentEnemyType = CharacterType.EnemyType.TANK_ENEMY;
-        CurrentActionType = CharacterType.ActionType.RUN_FORWARD;
+        CurrentEnemyType = EnemyType.TANK_ENEMY;
+        CurrentActionType = ActionType.RUN_FORWARD;
 
         // Each tank rolls its own stopping range between 30 and 50 units.
         DistanceToTarget = Random.Range(30.0f, 50.0f);
@@ -103,34 +103,34 @@ public class TankEnemy : BaseEnemy
         // The action sound plays only while the tank's screen x lies between 0 and Screen.width.
         if(screenPos.x > 0 && screenPos.x < Screen.width)
         {
-            AudioManager.Instance.PlayActionSound(CharacterType.CharacterTypeEnum.ENEMY
-                                                         , CharacterType.EnemyType.TANK_ENEMY, CurrentActionType);
+            AudioManager.Instance.PlayActionSound(CharacterType.ENEMY
+                                                         , EnemyType.TANK_ENEMY, CurrentActionType);
         }
 
         // Movement runs only while ForceFollowPlayer is set. JUMP and DIED do nothing here.
         switch(CurrentActionType)
         {
-            case CharacterType.ActionType.IDLE:
+            case ActionType.IDLE:
 				if(ForceFollowPlayer)
 				{
 					MoveByAI();
 				}
                 break;
-            case CharacterType.ActionType.RUN_FORWARD:
+            case ActionType.RUN_FORWARD:
 				if(ForceFollowPlayer)
 				{
 					MoveByAI();
 				}
                 break;
-            case CharacterType.ActionType.FREEZE:
+            case ActionType.FREEZE:
 				if(ForceFollowPlayer)
 				{
 					MoveByAI();
 				}
                 break;
-            case CharacterType.ActionType.JUMP:
+            case ActionType.JUMP:
                 break;
-            case CharacterType.ActionType.DIED:
+            case ActionType.DIED:
                 break;
         }
     }
@@ -175,7 +175,7 @@ public class TankEnemy : BaseEnemy
 
         // Once DIED is set, further hits change nothing, so Died runs only once.
         // base.GetShootAtContact has already run by this point.
-        if(CurrentActionType == CharacterType.ActionType.DIED)
+        if(CurrentActionType == ActionType.DIED)
         {
             return;
         }
@@ -188,7 +188,7 @@ public class TankEnemy : BaseEnemy
 
         if(CurrentHp <= 0)
         {
-            CurrentActionType = CharacterType.ActionType.DIED;
+            CurrentActionType = ActionType.DIED;
         }
     }
 
@@ -196,7 +196,7 @@ public class TankEnemy : BaseEnemy
     /// The setter acts only on a real change. Setting the same state again does not call Died twice
     /// or restart the chain animation.
     /// </summary>
-    public override CharacterType.ActionType CurrentActionType
+    public override ActionType CurrentActionType
     {
         get
         {
@@ -210,8 +210,8 @@ public class TankEnemy : BaseEnemy
 
                 switch(base.CurrentActionType)
                 {
-                    case CharacterType.ActionType.FREEZE:
-                    case CharacterType.ActionType.IDLE:
+                    case ActionType.FREEZE:
+                    case ActionType.IDLE:
                         // Idle or frozen tanks have every position and rotation axis locked, so
                         // physics cannot push or tip them.
                         MyRigidbody.constraints = RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionZ
@@ -219,13 +219,13 @@ public class TankEnemy : BaseEnemy
                         chainAnimator.Stop();
                         
                         break;
-                    case CharacterType.ActionType.RUN_FORWARD:
+                    case ActionType.RUN_FORWARD:
                         // While running, x, y and z-rotation are left free so the tank can drive
                         // and tilt over terrain.
                         MyRigidbody.constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY;
                         chainAnimator.Play("Move");
                         break;
-                    case CharacterType.ActionType.DIED:
+                    case ActionType.DIED:
                         Died();
                         break;
                 }
@@ -239,7 +239,7 @@ public class TankEnemy : BaseEnemy
         // Stops once inside its range. Setting IDLE then locks the rigidbody through the setter.
         if(CurrentDistanceToTarget <= DistanceToTarget)
         {
-            CurrentActionType = CharacterType.ActionType.IDLE;
+            CurrentActionType = ActionType.IDLE;
         }
     }
 

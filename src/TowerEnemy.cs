@@ -15,7 +15,7 @@ public class TowerEnemy : SniperEnemy
 		base.Init(Level);
 		DistanceToTarget = 50;
 
-        CurrentActionType = CharacterType.ActionType.IDLE;
+        CurrentActionType = ActionType.IDLE;
         GetComponent<TweenAlphaTk2d>().enabled = false;
         GetComponent<tk2dSprite>().color = Color.white;
         MyTransform.localEulerAngles = Vector3.zero;
@@ -33,7 +33,7 @@ public class TowerEnemy : SniperEnemy
             return;
         }
 
-        if(CurrentActionType != CharacterType.ActionType.DIED && CurrentActionType != CharacterType.ActionType.FREEZE)
+        if(CurrentActionType != ActionType.DIED && CurrentActionType != ActionType.FREEZE)
         {
             // The position is reset every frame so collisions cannot displace the tower.
             MyTransform.localPosition = new Vector3(0, 15, 0);

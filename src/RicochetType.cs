@@ -1,0 +1,8 @@
+/// <summary>
+/// What a ricochet sound is played for.
+/// </summary>
+public enum RicochetType
+{
+	BULLET,
+	KATANA,
+}

@@ -1,0 +1,7 @@
+// Stand-in for EasyFont's EasyFontTextMesh: keeps the text the mesh would render.
+using UnityEngine;
+
+public class EasyFontTextMesh : MonoBehaviour
+{
+	public string Text { get; set; }
+}

@@ -1,0 +1,16 @@
+// Stand-in for the Facebook SDK's FBResult: the text a request answered, or its error.
+public class FBResult
+{
+	public FBResult(string text, string error)
+	{
+		Text = text;
+		Error = error;
+	}
+
+	public string Text { get; private set; }
+	public string Error { get; private set; }
+}
+
+public delegate void FacebookDelegate<T>(T result);
+
+public enum HttpMethod { GET, POST }

@@ -1,0 +1,72 @@
+// Stand-ins for the engine's parts that only keep their state here: particles, animator states, audio sources,
+// renderers, sprites, textures, scriptable objects and the serialisation attribute.
+using System;
+
+namespace UnityEngine
+{
+	[AttributeUsage(AttributeTargets.Field)]
+	public class SerializeField : Attribute { }
+
+	public class ParticleSystem : Component
+	{
+		public bool isPlaying { get; private set; }
+		public void Play() { isPlaying = true; }
+		public void Stop() { isPlaying = false; }
+	}
+
+	/// <summary>Keeps the state last played; animation clips and their events are art and are not run.</summary>
+	public class Animator : Behaviour
+	{
+		public string currentState { get; private set; }
+		public void Play(string stateName) { currentState = stateName; }
+		public void Play(string stateName, int layer, float normalizedTime) { currentState = stateName; }
+	}
+
+	public class AudioSource : Behaviour
+	{
+		public bool isPlaying { get; private set; }
+		public void Play() { isPlaying = true; }
+		public void Stop() { isPlaying = false; }
+	}
+
+	public class Renderer : Component
+	{
+		public bool enabled = true;
+		public string sortingLayerName = "Default";
+		public int sortingOrder;
+	}
+
+	public class SpriteRenderer : Renderer
+	{
+		public Sprite sprite;
+		public Color color = Color.white;
+	}
+
+	public class Sprite : Object { }
+
+	public class Texture : Object
+	{
+		public int width, height;
+	}
+
+	/// <summary>A blank picture of the given size: the art itself is not part of the game's code.</summary>
+	public class Texture2D : Texture
+	{
+		public Texture2D(int width, int height)
+		{
+			this.width = width;
+			this.height = height;
+		}
+	}
+
+	/// <summary>Script objects outside the scene: created by CreateInstance, they get no messages.</summary>
+	public class ScriptableObject : Object
+	{
+		public static T CreateInstance<T>() where T : ScriptableObject
+		{
+			T instance = Activator.CreateInstance<T>();
+			instance.name = typeof(T).Name;
+			return instance;
+		}
+	}
+}
