@@ -10,6 +10,7 @@ using UnityEngine;
 ///   press PATH        click the active button whose name (or ending path, e.g. Menu/BtnPlay) is PATH
 ///   joy X Y N         hold the joystick towards X,Y (-1..1) for N frames, then let go
 ///   tap X Y           tap the play area at screen pixel X,Y (fires at that point)
+///   tap enemy         tap on the nearest enemy on screen (an obstacle when no enemy is in sight)
 ///   hold X Y N        keep a finger on the play area at X,Y for N frames, then lift it
 ///   back              press the back key
 ///   wait N            run N frames (60 a second)
@@ -73,7 +74,7 @@ public static class Program
 		{
 			case "press": Press(c[1]); break;
 			case "joy": Joystick(F(c[1]), F(c[2]), int.Parse(c[3])); break;
-			case "tap": Tap(new Vector2(F(c[1]), F(c[2]))); break;
+			case "tap": Tap(c[1] == "enemy" ? NearestEnemy() : new Vector2(F(c[1]), F(c[2]))); break;
 			case "hold": Hold(new Vector2(F(c[1]), F(c[2])), int.Parse(c[3])); break;
 			case "back": EngineHost.KeyDown(KeyCode.Escape); EngineHost.Frame(); break;
 			case "wait": EngineHost.Frames(int.Parse(c[1])); break;
@@ -142,6 +143,27 @@ public static class Program
 		EngineHost.Frame();
 	}
 
+	/// <summary>Where the nearest living enemy on screen is, in screen pixels; with no enemy the nearest obstacle, else the screen's centre.</summary>
+	static Vector2 NearestEnemy()
+	{
+		Camera cam = GameManager.Instance.gameCamera;
+		Vector3 me = CharacterManager.Instance.player.transform.position;
+		Vector2 best = new Vector2(Screen.width / 2f, Screen.height / 2f);
+		float nearest = float.MaxValue;
+		foreach (BaseEnemy enemy in UnityEngine.Object.FindObjectsOfType<BaseEnemy>())
+		{
+			Vector3 at = cam.WorldToScreenPoint(enemy.transform.position);
+			// Obstacles count only when no enemy is in sight.
+			float distance = Vector3.Distance(me, enemy.transform.position) + (enemy is FenceEntity_Scripts || enemy is OilEntity ? 1000 : 0);
+			if (enemy.IsInited && enemy.CurrentHp > 0 && at.x > 0 && at.x < Screen.width && distance < nearest)
+			{
+				nearest = distance;
+				best = at;
+			}
+		}
+		return best;
+	}
+
 	/// <summary>A finger kept on the play area for some frames, then lifted (a click at the end).</summary>
 	public static void Hold(Vector2 at, int frames)
 	{
@@ -184,7 +206,7 @@ public static class Program
 			float x = cam.WorldToScreenPoint(go.transform.position).x;
 			if (x < 0 || x > Screen.width || go.transform.position.x > 9000) continue;
 			BaseEnemy enemy = go.GetComponent<BaseEnemy>();
-			if (enemy != null && enemy.IsInited) seen.Add(go.name.Replace("(Clone)", "") + " HP " + Mathf.CeilToInt(enemy.CurrentHp) + " " + enemy.CurrentActionType);
+			if (enemy != null && enemy.IsInited) seen.Add(go.name.Replace("(Clone)", "") + " HP " + Mathf.CeilToInt(enemy.CurrentHp) + " " + enemy.CurrentActionType + " at " + (int)x);
 			else if (go.GetComponent<Hostage>() != null) seen.Add("Hostage " + go.GetComponent<Hostage>().CurrentActionType);
 			else if (go.GetComponent<BaseItem>() != null || go.GetComponent<CoinEntity>() != null || go.GetComponent<BoxGift>() != null || go.GetComponent<ToyEntity>() != null || go.GetComponent<Prison>() != null)
 				seen.Add(go.name.Replace("(Clone)", ""));

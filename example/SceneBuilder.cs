@@ -25,7 +25,8 @@ public static class SceneBuilder
 		Physics.IgnoreLayerCollision(player, player);
 		Physics.IgnoreLayerCollision(enemy, enemy);
 		Physics.IgnoreLayerCollision(player, enemy);
-		for (int layer = 1; layer < 32; layer++) Physics.IgnoreLayerCollision(bullet, layer);
+		Physics.IgnoreLayerCollision(bullet, bullet);
+		Physics.IgnoreLayerCollision(LayerMask.NameToLayer("Ignore Raycast"), player);
 	}
 
 	static GameObject Obj(string name, Transform parent, bool active = true)
@@ -178,11 +179,6 @@ public static class SceneBuilder
 			Clip("ReloadWarning", 4, loop) };
 		PlayerEntity_Scripts player = go.AddComponent<PlayerEntity_Scripts>();
 
-		GameObject head = Obj("Head", go.transform);
-		head.tag = "Head";
-		head.layer = go.layer;
-		head.transform.localPosition = new Vector3(0, 1.6f, 0);
-		head.AddComponent<BoxCollider>().size = new Vector3(2, 1.4f, 1);
 		Transform bodyPart = Obj("Body", go.transform).transform;
 		Obj("Weapon", bodyPart).transform.localPosition = new Vector3(0.8f, 0.2f, 0);
 		GameObject shield = Obj("SHIELDELECTRIC", Obj("Shield", bodyPart).transform);

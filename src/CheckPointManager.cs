@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Decides what comes as the run goes on: at each check point passed it asks CharacterManager for
-/// an enemy, each kind arriving in turn (stronger kinds further on), and every few check points it
-/// drops a parachute pickup ahead of the player.
+/// an enemy, each kind arriving in turn (stronger kinds further on), and every few check points
+/// MapManager for a parachute pickup.
 /// </summary>
 public class CheckPointManager : MonoBehaviour
 {
@@ -65,7 +65,7 @@ public class CheckPointManager : MonoBehaviour
 
         if (countCheckPoint % checkPointsPerItem == 0)
         {
-            CreateItem(items[countItem % items.Length]);
+            MapManager.Instance.CreateItem(items[countItem % items.Length]);
             countItem++;
         }
     }
@@ -86,18 +86,5 @@ public class CheckPointManager : MonoBehaviour
             return enemies[countKind - 1];
         }
         return enemies[Random.Range(0, reached)];
-    }
-
-    /// <summary>
-    /// The pickup starts above the top of the view, ahead of the player, and floats down on its
-    /// parachute; MapManager removes it if it is left behind.
-    /// </summary>
-    private void CreateItem(string itemName)
-    {
-        Transform cameraTransform = GameManager.Instance.gameCamera.transform;
-        Vector3 position = new Vector3(cameraTransform.position.x + 60, cameraTransform.position.y + 50, 0);
-        GameObject go = Instantiate(MyPrefabManager.GetObjectPrefabPath("Item/" + itemName), position, Quaternion.identity) as GameObject;
-        go.transform.parent = MapManager.Instance.transform;
-        go.GetComponent<BaseItem>().Init(MapManager.Instance.transform);
     }
 }

@@ -19,6 +19,9 @@ public class MapManager : MonoBehaviour
     private const float removeBehind = 240f;
     // Obstacles appear just past the right edge of the 160-unit view.
     private const float obstacleAhead = 100f;
+    // Pickups start ahead of the camera and above the top of the view.
+    private const float itemAhead = 60f;
+    private const float itemAbove = 50f;
     // Markers wait at the right edge of the view until their distance comes up.
     private const float scoreMapAhead = 80f;
     // Distances in metres, as GameManager.GetDistance counts them.
@@ -27,6 +30,8 @@ public class MapManager : MonoBehaviour
     private static readonly string[] obstacles = { "Fence", "Oil", "Prison", "Tower" };
 
     private BetterList<Transform> listObstructions;
+    // Everything laid or dropped here, until it is removed.
+    private BetterList<Transform> listMapObjects;
     private Transform cameraTransform;
     private float nextPieceX;
     private int nextObstacle;
@@ -47,6 +52,7 @@ public class MapManager : MonoBehaviour
         Instance = this;
         // Made once: each enemy keeps a reference to this list.
         listObstructions = new BetterList<Transform>();
+        listMapObjects = new BetterList<Transform>();
     }
 
     public void Init()
@@ -56,11 +62,12 @@ public class MapManager : MonoBehaviour
         nextObstacle = firstObstacle;
         countObstacle = 0;
         LayGround();
-        InitData();
     }
 
     public void DoUpdate()
     {
+        // The friends' scores may come in after Init; the chain starts once they are there.
+        InitData();
         LayGround();
 
         if (GameManager.Instance.GetDistance() >= nextObstacle)
@@ -98,10 +105,12 @@ public class MapManager : MonoBehaviour
         {
             return;
         }
-        Vector3 position = new Vector3(cameraTransform.position.x + scoreMapAhead, 0, 0);
+        // UIManager may start the chain before Init has run, so the camera is looked up here.
+        Transform gameCameraTransform = GameManager.Instance.gameCamera.transform;
+        Vector3 position = new Vector3(gameCameraTransform.position.x + scoreMapAhead, 0, 0);
         GameObject go = Instantiate(MyPrefabManager.GetObjectPrefabPath("ScoreMap"), position, Quaternion.identity) as GameObject;
         go.name = "ScoreMap";
-        go.transform.parent = cameraTransform;
+        go.transform.parent = gameCameraTransform;
         go.GetComponent<ScoreMap>().Init(listFriendScores[countScoreMap], this);
         countScoreMap++;
     }
@@ -113,7 +122,7 @@ public class MapManager : MonoBehaviour
             GameObject piece = Instantiate(MyPrefabManager.GetObjectPrefabPath("Map/MeshPiece"), new Vector3(nextPieceX, 0, 0), Quaternion.identity) as GameObject;
             // Characters, items and the player's ground check know the ground by this name.
             piece.name = "MeshPiece";
-            piece.transform.parent = transform;
+            listMapObjects.Add(piece.transform);
             nextPieceX += pieceWidth;
         }
     }
@@ -127,28 +136,47 @@ public class MapManager : MonoBehaviour
         Vector3 position = new Vector3(cameraTransform.position.x + obstacleAhead, 0, 0);
         GameObject go = Instantiate(MyPrefabManager.GetObjectPrefabPath("Map/" + obstacleName), position, Quaternion.identity) as GameObject;
         go.name = obstacleName;
-        go.transform.parent = transform;
+        listMapObjects.Add(go.transform);
+    }
+
+    /// <summary>
+    /// Drops a pickup from above the top of the view, ahead of the player; it floats down on its
+    /// parachute.
+    /// </summary>
+    public void CreateItem(string itemName)
+    {
+        Vector3 position = new Vector3(cameraTransform.position.x + itemAhead, cameraTransform.position.y + itemAbove, 0);
+        GameObject go = Instantiate(MyPrefabManager.GetObjectPrefabPath("Item/" + itemName), position, Quaternion.identity) as GameObject;
+        go.GetComponent<BaseItem>().Init(transform);
+        listMapObjects.Add(go.transform);
     }
 
     /// <summary>
     /// Destroys ground, obstacles, prisons and pickups left far behind the camera, taking them and
-    /// a tower's sniper off the lists first.
+    /// a tower's sniper off the lists first. Opened prisons and taken pickups destroy themselves
+    /// and only leave the list.
     /// </summary>
     private void RemoveBehind()
     {
         float limit = cameraTransform.position.x - removeBehind;
-        foreach (Transform child in transform)
+        for (int i = listMapObjects.size - 1; i >= 0; i--)
         {
-            if (child.position.x < limit)
+            Transform mapObject = listMapObjects[i];
+            if (mapObject == null)
             {
-                listObstructions.Remove(child);
-                if (child.name.Equals("Tower"))
+                listMapObjects.Remove(mapObject);
+            }
+            else if (mapObject.position.x < limit)
+            {
+                listObstructions.Remove(mapObject);
+                if (mapObject.name.Equals("Tower"))
                 {
-                    Transform towerEnemy = Utilizer.FindChildByName(child, "MachineEnemy");
+                    Transform towerEnemy = Utilizer.FindChildByName(mapObject, "MachineEnemy");
                     listObstructions.Remove(towerEnemy);
                     CharacterManager.Instance.DeleteEnemy(towerEnemy.GetComponent<BaseEnemy>());
                 }
-                Destroy(child.gameObject);
+                listMapObjects.Remove(mapObject);
+                Destroy(mapObject.gameObject);
             }
         }
     }

@@ -27,41 +27,41 @@ public static class WeaponDataTemp
 		switch(weaponType)
 		{
 		case WeaponType.PISTOL:
-			return new object[] { 30, 40f, 12, 60f, 16, 1.5f, 0, false, false, type };
+			return new object[] { 100, 40f, 12, 60f, 16, 1.5f, 0, false, false, type };
 		case WeaponType.MACHINEGUN:
-			return new object[] { 25, 50f, 30, 70f, 4, 2f, 0, false, true, type };
+			return new object[] { 70, 50f, 30, 70f, 4, 2f, 0, false, true, type };
 		case WeaponType.SHOTGUN:
-			return new object[] { 20, 35f, 6, 30f, 40, 2.5f, 0, false, true, type };
+			return new object[] { 80, 35f, 6, 30f, 40, 2.5f, 0, false, true, type };
 		case WeaponType.BOW:
-			return new object[] { 60, 0f, 8, 80f, 32, 2f, 0, true, false, type };
+			return new object[] { 120, 0f, 8, 80f, 32, 2f, 0, true, false, type };
 		case WeaponType.GRENADE:
-			return new object[] { 120, 0f, 3, 50f, 60, 3f, 0, false, true, type };
+			return new object[] { 200, 0f, 3, 50f, 60, 3f, 0, false, true, type };
 		case WeaponType.SNIPER:
-			return new object[] { 150, 120f, 5, 150f, 60, 2.5f, 0, true, false, type };
+			return new object[] { 200, 120f, 5, 150f, 60, 2.5f, 0, true, false, type };
 		case WeaponType.ROCKET:
-			return new object[] { 200, 0f, 2, 100f, 80, 3f, 0, false, true, type };
+			return new object[] { 150, 0f, 2, 100f, 80, 3f, 0, false, true, type };
 		case WeaponType.CHAINSAW:
-			return new object[] { 15, 0f, 1, 5f, 8, 0f, 0, true, false, type };
+			return new object[] { 70, 0f, 1, 5f, 8, 0f, 0, true, false, type };
 		case WeaponType.KNIFE:
-			return new object[] { 50, 0f, 1, 3f, 20, 0f, 0, false, false, type };
+			return new object[] { 150, 0f, 1, 3f, 20, 0f, 0, false, false, type };
 		case WeaponType.SHURIKEN:
-			return new object[] { 45, 10f, 10, 100f, 20, 1.5f, 0, true, false, type };
+			return new object[] { 110, 10f, 10, 100f, 20, 1.5f, 0, true, false, type };
 		case WeaponType.KATANA:
-			return new object[] { 80, 0f, 1, 5f, 16, 0f, 0, false, false, type };
+			return new object[] { 180, 0f, 1, 5f, 16, 0f, 0, false, false, type };
 		case WeaponType.FLAMETHROWER:
-			return new object[] { 40, 0f, 5, 20f, 4, 3f, 0, true, true, type };
+			return new object[] { 90, 0f, 5, 20f, 4, 3f, 0, true, true, type };
 		case WeaponType.SUPPORTBOMBING:
 			return new object[] { 40, 0f, 1, 0f, 400, 10f, 0, true, true, type };
 		case WeaponType.SHIELD:
-			return new object[] { 40, 0f, 1, 3f, 40, 0f, 0, false, false, type };
+			return new object[] { 60, 0f, 1, 3f, 40, 0f, 0, false, false, type };
 		case WeaponType.MOTOBIKE_PISTOL:
-			return new object[] { 25, 40f, 12, 60f, 20, 1.5f, 0, false, false, type };
+			return new object[] { 80, 40f, 12, 60f, 20, 1.5f, 0, false, false, type };
 		case WeaponType.ROBOT_LASER:
-			return new object[] { 60, 60f, 5, 80f, 40, 3f, 0, true, false, type };
+			return new object[] { 120, 60f, 5, 80f, 40, 3f, 0, true, false, type };
 		case WeaponType.ROBOT_HAMMER:
-			return new object[] { 100, 0f, 1, 5f, 80, 0f, 0, false, false, type };
+			return new object[] { 150, 0f, 1, 5f, 80, 0f, 0, false, false, type };
 		case WeaponType.TANK_ROCKET:
-			return new object[] { 150, 0f, 1, 100f, 120, 3f, 0, false, true, type };
+			return new object[] { 200, 0f, 1, 100f, 120, 3f, 0, false, true, type };
 		}
 		return null;
 	}

@@ -17,8 +17,8 @@ public class WeaponStatsTests
 
 		pistol.Init(owner, WeaponType.PISTOL);
 
-		// Base 30 at level 5: 30 + 4 * 30 / 20 = 36; base interval 16 at level 5: (16 - 3.2) / 40 = 0.32, rounded to 0.3.
-		Assert.Equal(36, pistol.Attack);
+		// Base 100 at level 5: 100 + 4 * 100 / 20 = 120; base interval 16 at level 5: (16 - 3.2) / 40 = 0.32, rounded to 0.3.
+		Assert.Equal(120, pistol.Attack);
 		Assert.Equal(0.3f, pistol.TimeToNextAttack);
 		Assert.Equal(14, pistol.BulletMax);
 	}

@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text.Json;
 
@@ -127,7 +128,8 @@ namespace UnityEngine
 
 		static object Value(JsonElement v, Type t, GameObject root)
 		{
-			if (typeof(Object).IsAssignableFrom(t)) return v.ValueKind == JsonValueKind.Null ? null : Reference(v.GetString(), t, root);
+			if (typeof(Object).IsAssignableFrom(t) && v.ValueKind != JsonValueKind.Object)
+				return v.ValueKind == JsonValueKind.Null ? null : Reference(v.GetString(), t, root);
 			if (t == typeof(string)) return v.GetString();
 			if (t == typeof(bool)) return v.GetBoolean();
 			if (t.IsEnum) return Enum.Parse(t, v.GetString().Replace('|', ','));
@@ -167,15 +169,25 @@ namespace UnityEngine
 			return made;
 		}
 
-		/// <summary>"#A/B" is a child of this prefab by path ("#" the root), "$path" another prefab; "@Type" picks a component.</summary>
+		/// <summary>
+		/// "#A/B" is a child of this prefab by path ("#" the root), "$path" another prefab; "@Type" picks a component,
+		/// "@Type:n" the nth of that type (from 0).
+		/// </summary>
 		static Object Reference(string text, Type t, GameObject root)
 		{
 			string typeName = null;
+			int index = 0;
 			int at = text.IndexOf('@');
 			if (at >= 0)
 			{
 				typeName = text.Substring(at + 1);
 				text = text.Substring(0, at);
+				int colon = typeName.IndexOf(':');
+				if (colon >= 0)
+				{
+					index = int.Parse(typeName.Substring(colon + 1));
+					typeName = typeName.Substring(0, colon);
+				}
 			}
 			GameObject go;
 			if (text.StartsWith("$")) go = Load(text.Substring(1)) as GameObject;
@@ -190,7 +202,9 @@ namespace UnityEngine
 			Type want = typeName != null ? TypeNamed(typeName) : t;
 			if (want == typeof(GameObject) || want == typeof(Object)) return go;
 			if (want == typeof(Transform)) return go.transform;
-			return go.GetComponent(want) ?? throw new ArgumentException(go.name + " has no " + want.Name);
+			Component[] found = go.GetComponents<Component>().Where(want.IsInstanceOfType).ToArray();
+			if (index >= found.Length) throw new ArgumentException(go.name + " has no " + want.Name + " " + index);
+			return found[index];
 		}
 	}
 }
