@@ -205,9 +205,10 @@ public static class Program
 			if (go.transform.parent != null && go.GetComponent<CharacterEntity>() == null) continue;
 			float x = cam.WorldToScreenPoint(go.transform.position).x;
 			if (x < 0 || x > Screen.width || go.transform.position.x > 9000) continue;
-			BaseEnemy enemy = go.GetComponent<BaseEnemy>();
-			if (enemy != null && enemy.IsInited) seen.Add(go.name.Replace("(Clone)", "") + " HP " + Mathf.CeilToInt(enemy.CurrentHp) + " " + enemy.CurrentActionType + " at " + (int)x);
-			else if (go.GetComponent<Hostage>() != null) seen.Add("Hostage " + go.GetComponent<Hostage>().CurrentActionType);
+			CharacterEntity character = go.GetComponent<CharacterEntity>();
+			if (character is Hostage) seen.Add("Hostage " + character.CurrentActionType);
+			else if (character != null && character != CharacterManager.Instance.player && character.MaxHP > 0)
+				seen.Add(go.name.Replace("(Clone)", "") + " HP " + Mathf.CeilToInt(character.CurrentHp) + " " + character.CurrentActionType + " at " + (int)x);
 			else if (go.GetComponent<BaseItem>() != null || go.GetComponent<CoinEntity>() != null || go.GetComponent<BoxGift>() != null || go.GetComponent<ToyEntity>() != null || go.GetComponent<Prison>() != null)
 				seen.Add(go.name.Replace("(Clone)", ""));
 		}
