@@ -276,6 +276,7 @@ public static class SceneBuilder
 		hud.lbPauseTitle = Label("PauseTitle", pause);
 		hud.lbContinue = Label("Label", Button("BtnContinue", pause, hud, "Retry").transform);
 		hud.lbQuit = Label("Label", Button("BtnQuit", pause, hud, "Exit").transform);
+		Button("BtnReplay", pause, hud, "Replay");
 		hud.PanelResult = Obj("ResultPanel", h, false);
 		Button("BtnReplay", hud.PanelResult.transform, hud, "Replay");
 		Button("BtnExit", hud.PanelResult.transform, hud, "Exit");

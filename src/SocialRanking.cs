@@ -6,7 +6,7 @@ using UnityEngine.SocialPlatforms.GameCenter;
 public class SocialRanking : MonoBehaviour {
 	
 	// replace below leaderboard ID with the one that you specified in iTunes connect
-	const string LEADER_BORAD_ID = "YOUR_LEADERBOARD_ID";
+	const string LEADER_BORAD_ID = "LEADERBOARD_ID_PLACEHOLDER";
 	public void ShowRanking()
 	{
 		// The dialog is opened but the leaderboard still proceeds below.

@@ -21,3 +21,29 @@ public class MenuTests
 		Assert.Empty(Play.Errors);
 	}
 }
+
+/// <summary>The exit dialog: the back key on the title screen opens it; Cancel hides it, Quit ends the game.</summary>
+public class ExitDialogTests
+{
+	[Fact]
+	public void BackKeyOnTheTitleOpensItCancelHidesItAndQuitEndsTheGame()
+	{
+		Play.Start();
+		ExitDialog dialog = UIManager.Instance.exitDialog;
+		EngineHost.KeyDown(KeyCode.Escape);
+		EngineHost.Frame();
+
+		Assert.True(dialog.gameObject.activeSelf);
+		Assert.Equal(new[] { "QUIT GAME", "Do you want to quit the game?", "CANCEL", "OK" },
+		             new[] { dialog.lbExitTitle.text, dialog.lbDoYouExit.text, dialog.lbCancel.text, dialog.lbQuit.text });
+		Program.Press("ExitDialog/BtnCancel");
+		Assert.False(dialog.gameObject.activeSelf);
+		Assert.False(EngineHost.QuitRequested);
+
+		EngineHost.KeyDown(KeyCode.Escape);
+		EngineHost.Frame();
+		Program.Press("ExitDialog/BtnQuit");
+		Assert.True(EngineHost.QuitRequested);
+		Assert.Empty(Play.Errors);
+	}
+}

@@ -15,14 +15,18 @@ public static class Play
 	/// <summary>Sound groups started since the game was started.</summary>
 	public static readonly List<string> Sounds = new List<string>();
 
-	/// <summary>Builds the scene with a new profile (or the given one) and runs its first frame: the menu shows.</summary>
-	public static void Start(string user = null, string profile = null, int seed = 1)
+	/// <summary>
+	/// Builds the scene with a new profile and scores file (or the given ones) and runs its first frame: the menu
+	/// shows.
+	/// </summary>
+	public static void Start(string user = null, string profile = null, int seed = 1, string scores = null)
 	{
 		EngineHost.Reset();
 		Sounds.Clear();
 		EngineHost.PlayerPrefsPath = profile ?? Path.GetTempFileName();
 		if (profile == null) File.Delete(EngineHost.PlayerPrefsPath);
-		FB.ScoresPath = null;
+		FB.ScoresPath = scores ?? Path.GetTempFileName();
+		if (scores == null) File.Delete(FB.ScoresPath);
 		EngineHost.LocalUser = FB.LocalUserId = user;
 		EngineHost.Seed(seed);
 		EngineHost.Log = line =>
@@ -34,10 +38,9 @@ public static class Play
 		EngineHost.Frame();
 	}
 
-	/// <summary>Starts the game and presses Play: the player walks in and is ready to fight.</summary>
+	/// <summary>Presses Play on the menu: the player walks in and is ready to fight.</summary>
 	public static PlayerEntity_Scripts Run(int frames = 60)
 	{
-		if (CharacterManager.Instance == null) Start();
 		Program.Press("Menu/BtnPlay");
 		EngineHost.Frames(frames);
 		return Player;

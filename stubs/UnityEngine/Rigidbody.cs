@@ -73,14 +73,16 @@ namespace UnityEngine
 
 		public void AddTorque(float x, float y, float z) { angularVelocity += new Vector3(x, y, z) / mass * Time.fixedDeltaTime; }
 
-		/// <summary>A push away from the explosion's position, weaker with distance, none beyond the radius.</summary>
+		/// <summary>
+		/// A force for one step away from the explosion (seen upwardsModifier lower), weaker with distance, none
+		/// beyond the radius.
+		/// </summary>
 		public void AddExplosionForce(float force, Vector3 explosionPosition, float radius, float upwardsModifier = 0)
 		{
 			Vector3 away = position - explosionPosition;
-			float distance = away.magnitude;
-			if (distance > radius) return;
-			Vector3 dir = (away.normalized + Vector3.up * upwardsModifier).normalized;
-			velocity += dir * (force * (1 - distance / radius) / mass);
+			if (away.magnitude > radius) return;
+			Vector3 dir = (away + Vector3.up * upwardsModifier).normalized;
+			AddForce(dir * force * (1 - away.magnitude / radius));
 		}
 
 		internal void Integrate(float dt)
