@@ -134,7 +134,6 @@ public static class SceneBuilder
 		MasterAudio audio = sound.AddComponent<MasterAudio>();
 		audio.buses.Add(new GroupBus { busName = "Shot" });
 		audio.buses.Add(new GroupBus { busName = "Weapon_Idle" });
-		string[] loops = { "drone_fly", "flyrobot_fly", "motobike_engine", "tank_engine", "robot_engine", "flame_shot", "helicopter" };
 		foreach (string name in new[] {
 			"coin", "item", "new_score", "open_jail", "player_hit", "confirm_error", "upgrade", "unlock",
 			"pistol_shot", "machinegun_shot", "shotgun_shot", "bow_shot", "grenade_shot", "sniper_shot", "rocket_shot",
@@ -144,9 +143,10 @@ public static class SceneBuilder
 			"tower_explode", "pistol_reload", "machinegun_reload", "shotgun_reload", "bow_reload", "sniper_reload",
 			"rocket_reload", "flamethrower_reload", "ricochet_bullet", "ricochet_katana", "katana_kill", "katana_slash",
 			"player_rush", "player_jump", "player_die", "drone_die", "flyrobot_die", "flame_shot_end", "radio",
-			"machinegun_heli", "drone_fly", "flyrobot_fly", "motobike_engine", "tank_engine", "robot_engine",
-			"flame_shot", "helicopter" })
-			audio.groups.Add(new MasterAudioGroup { name = name, bus = "Shot", loop = Array.IndexOf(loops, name) >= 0 });
+			"machinegun_heli" })
+			audio.groups.Add(new MasterAudioGroup { name = name, bus = "Shot" });
+		foreach (string name in new[] { "drone_fly", "flyrobot_fly", "motobike_engine", "tank_engine", "robot_engine", "flame_shot", "helicopter" })
+			audio.groups.Add(new MasterAudioGroup { name = name, bus = "Shot", loop = true });
 		audio.groups.Add(new MasterAudioGroup { name = "chainsaw_idle", bus = "Weapon_Idle", loop = true });
 		sound.AddComponent<PlaylistController>().playlistName = "GameMusic";
 		sound.AddComponent<PlaylistController>().playlistName = "MenuMusic";
