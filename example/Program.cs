@@ -150,12 +150,13 @@ public static class Program
 		Vector3 me = CharacterManager.Instance.player.transform.position;
 		Vector2 best = new Vector2(Screen.width / 2f, Screen.height / 2f);
 		float nearest = float.MaxValue;
-		foreach (BaseEnemy enemy in UnityEngine.Object.FindObjectsOfType<BaseEnemy>())
+		foreach (CharacterEntity enemy in UnityEngine.Object.FindObjectsOfType<CharacterEntity>())
 		{
 			Vector3 at = cam.WorldToScreenPoint(enemy.transform.position);
-			// Obstacles count only when no enemy is in sight.
-			float distance = Vector3.Distance(me, enemy.transform.position) + (enemy is FenceEntity_Scripts || enemy is OilEntity ? 1000 : 0);
-			if (enemy.IsInited && enemy.CurrentHp > 0 && at.x > 0 && at.x < Screen.width && distance < nearest)
+			// Obstacles (fences, towers, oil barrels) count only when no enemy is in sight.
+			bool obstacle = enemy is FenceEntity_Scripts || enemy is OilEntity;
+			float distance = Vector3.Distance(me, enemy.transform.position) + (obstacle ? 1000 : 0);
+			if ((obstacle || enemy is BaseEnemy && enemy.IsInited) && enemy.CurrentHp > 0 && at.x > 0 && at.x < Screen.width && distance < nearest)
 			{
 				nearest = distance;
 				best = at;
@@ -191,13 +192,16 @@ public static class Program
 		{
 			string weapon = player.WeaponList != null && i < player.WeaponList.Count && player.WeaponList[i] != null
 				? ((WeaponBase)player.WeaponList[i]).CurrentWeaponType.ToString() : "empty";
-			slots.Add((i == hud.mCurrentWeapon ? "*" : "") + weapon + " " + hud.TxtLevel[i].text + " " + hud.TxtBulletCurrent[i].text + hud.TxtBulletMax[i].text);
+			slots.Add((i == hud.mCurrentWeapon ? "*" : "") + weapon + " " + hud.TxtLevel[i].text + " " + hud.TxtBulletCurrent[i].text + hud.TxtBulletMax[i].text
+			          + (hud.ReloadWarning[i].activeSelf ? " reload!" : ""));
 		}
 		Console.WriteLine("  slots: " + string.Join(" | ", slots));
-		Console.WriteLine(string.Format("  player: {0} at ({1:F1}, {2:F1}), HP {3}, weapon {4}{5}", player.CurrentActionType,
+		Console.WriteLine(string.Format("  player: {0} at ({1:F1}, {2:F1}), HP {3}, weapon {4}{5}{6}{7}", player.CurrentActionType,
 		                  player.transform.position.x, player.transform.position.y, player.CurrentHp,
 		                  player.CurrentWeapon == null ? "none" : player.CurrentWeapon.CurrentWeaponType.ToString(),
-		                  player.CurrentWeapon != null && player.CurrentWeapon.IsReloading ? " (reloading)" : ""));
+		                  player.CurrentWeapon != null && player.CurrentWeapon.IsReloading ? " (reloading)" : "",
+		                  player.mShieldElectric != null && player.mShieldElectric.isProtected ? ", electric shield up" : "",
+		                  DyingAlert.Instance.tweenObject.activeSelf ? ", dying alert" : ""));
 		Camera cam = GameManager.Instance.gameCamera;
 		List<string> seen = new List<string>();
 		foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject))

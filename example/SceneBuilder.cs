@@ -76,8 +76,11 @@ public static class SceneBuilder
 
 	static void Build()
 	{
-		// The sound object lives on across loads (BgMusic keeps it), so a replay finds it already there.
-		if (GameObject.Find("Sound") == null) BuildSound();
+		// The sound object lives on across loads (BgMusic keeps it), so a replay finds it already there; its
+		// playlists start again with the new scene, as at the first start.
+		GameObject sound = GameObject.Find("Sound");
+		if (sound == null) BuildSound();
+		else sound.SendMessage("Start");
 		Obj("AudioManager", null).AddComponent<AudioManager>();
 		Obj("FacebookManager", null).AddComponent<FacebookManager>();
 		Obj("SocialManager", null).AddComponent<SocialManager>();
@@ -176,7 +179,7 @@ public static class SceneBuilder
 		animator.clips = new[] {
 			Clip("Idle", 4, loop), Clip("Run", 8, loop), Clip("RunBack", 8, loop), Clip("AvoidUp", 3), Clip("AvoidDown", 3),
 			Clip("Rush", 4, loop), Clip("JumpStart", 3), Clip("JumpEnd", 3), Clip("Die", 6), Clip("Hit", 3), Clip("Headshot", 3),
-			Clip("ReloadWarning", 4, loop) };
+			Clip("ReloadWarning", 4) };
 		PlayerEntity_Scripts player = go.AddComponent<PlayerEntity_Scripts>();
 
 		Transform bodyPart = Obj("Body", go.transform).transform;
@@ -276,7 +279,6 @@ public static class SceneBuilder
 		hud.lbPauseTitle = Label("PauseTitle", pause);
 		hud.lbContinue = Label("Label", Button("BtnContinue", pause, hud, "Retry").transform);
 		hud.lbQuit = Label("Label", Button("BtnQuit", pause, hud, "Exit").transform);
-		Button("BtnReplay", pause, hud, "Replay");
 		hud.PanelResult = Obj("ResultPanel", h, false);
 		Button("BtnReplay", hud.PanelResult.transform, hud, "Replay");
 		Button("BtnExit", hud.PanelResult.transform, hud, "Exit");
@@ -292,6 +294,7 @@ public static class SceneBuilder
 		SocialRanking ranking = Obj("BtnRanking", menu.transform).AddComponent<SocialRanking>();
 		ranking.gameObject.AddComponent<UIButton>().onClick.Add(Call(ranking, "ShowRanking"));
 		BaseWindow reset = Obj("ResetDialog", menu.transform, false).AddComponent<BaseWindow>();
+		Label("Message", reset.transform, "Sign in to the platform's leaderboard to see the ranking.");
 		Button("BtnClose", reset.transform, reset, "HideWindow");
 		menu.resetDialog = reset.gameObject;
 

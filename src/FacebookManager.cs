@@ -88,11 +88,12 @@ public class FacebookManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Puts the player's picture into target; pictures are art, so a blank one of that size stands
-	/// for it.
+	/// Puts the player's picture, asked from Facebook at that size, into target.
 	/// </summary>
 	public void GetAvartarById(string userId, UITexture target, int width, int height)
 	{
-		target.mainTexture = new Texture2D(width, height);
+		FB.API("/" + userId + "/picture?width=" + width + "&height=" + height, HttpMethod.GET, result => {
+			target.mainTexture = result.Texture;
+		});
 	}
 }

@@ -260,7 +260,8 @@ public class PlayerEntity_Scripts : CharacterEntity {
 		// Destroys weapons from an earlier call so re-initialising leaves no orphaned guns.
 		for(int i = 0; i < mWeaponList.Count; i++)
 		{
-			Destroy(((WeaponBase)mWeaponList[i]).gameObject);			
+			if(mWeaponList[i] != null)
+				Destroy(((WeaponBase)mWeaponList[i]).gameObject);			
 		}
 		mWeaponList.Clear ();
 		

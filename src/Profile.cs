@@ -54,6 +54,7 @@ public class Profile
 	public bool SocialRankingActived
 	{
 		get { return PlayerPrefs.GetInt("SocialRankingActived", 0) == 1; }
+		set { SetInt("SocialRankingActived", value ? 1 : 0); }
 	}
 
 	/// <summary>

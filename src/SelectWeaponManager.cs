@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
 /// The loadout screen, on HUDManager.PanelWeaponSelect: a WeaponInfo card per shop weapon, from
@@ -13,6 +14,15 @@ public class SelectWeaponManager : BaseWindow
 	public WeaponInfo[] listWeaponInfo;
 	public GameObject PanelWeaponUpgrade;
 	public GameObject PanelWeaponPurchase;
+	/// <summary>
+	/// True while InitData fills the cards: a card's own call of WeaponSelect from its InitData then changes nothing.
+	/// </summary>
+	private bool mFilling;
+	/// <summary>
+	/// Set when the loadout changed: the cards are filled again at the end of the frame, after the InitData of the
+	/// card that asked has stored its own slot number.
+	/// </summary>
+	private bool mChanged;
 
 	public override void EnableNow()
 	{
@@ -24,15 +34,28 @@ public class SelectWeaponManager : BaseWindow
 	/// </summary>
 	public void InitData()
 	{
+		mFilling = true;
 		for(int i = 0; i < listWeaponInfo.Length; i++)
 		{
 			WeaponType weaponType = (WeaponType)i;
 			Transform card = listWeaponInfo[i].transform;
+			// A card shows its slot mark only while its weapon is carried.
+			Utilizer.FindChildByName(card, "WeaponSelected").gameObject.SetActive(false);
 			listWeaponInfo[i].InitData(weaponType, SaveManager.MyProfile.GetLevel(weaponType), GetNumberSort(weaponType),
 			                           PanelWeaponUpgrade, PanelWeaponPurchase,
 			                           Utilizer.FindChildByName(card, "BtnPurchase").GetComponent<UIButton>(),
 			                           Utilizer.FindChildByName(card, "BtnUpgrade").GetComponent<UIButton>(),
 			                           Utilizer.FindChildByName(card, "WeaponLock").gameObject);
+		}
+		mFilling = false;
+	}
+
+	void LateUpdate()
+	{
+		if(mChanged)
+		{
+			mChanged = false;
+			InitData();
 		}
 	}
 
@@ -45,21 +68,32 @@ public class SelectWeaponManager : BaseWindow
 	}
 
 	/// <summary>
-	/// Puts an owned weapon that is not carried yet into the first empty slot and saves it.
+	/// A card's BtnSelect: a carried weapon leaves the loadout, the weapons after it moving up one slot, unless it
+	/// is the last one carried; an owned weapon not carried goes into the first empty slot. Saves the loadout.
 	/// </summary>
 	public void WeaponSelect(WeaponType weaponType)
 	{
-		int[] listActiveWeapon = SaveManager.MyProfile.ListActiveWeapon;
-		int slot = System.Array.IndexOf(listActiveWeapon, -1);
-		if(SaveManager.MyProfile.ListUnlockWeapon[(int)weaponType] < 0
-		   || System.Array.IndexOf(listActiveWeapon, (int)weaponType) >= 0
-		   || slot < 0)
+		if(mFilling)
 		{
 			return;
 		}
-		listActiveWeapon[slot] = (int)weaponType;
-		SaveManager.MyProfile.ListActiveWeapon = listActiveWeapon;
-		InitData();
+		List<int> listActiveWeapon = new List<int>(SaveManager.MyProfile.ListActiveWeapon);
+		int slot = listActiveWeapon.IndexOf((int)weaponType);
+		if(slot >= 0 && listActiveWeapon.FindAll(weapon => weapon >= 0).Count > 1)
+		{
+			listActiveWeapon.RemoveAt(slot);
+			listActiveWeapon.Add(-1);
+		}
+		else if(slot < 0 && SaveManager.MyProfile.ListUnlockWeapon[(int)weaponType] >= 0 && listActiveWeapon.IndexOf(-1) >= 0)
+		{
+			listActiveWeapon[listActiveWeapon.IndexOf(-1)] = (int)weaponType;
+		}
+		else
+		{
+			return;
+		}
+		SaveManager.MyProfile.ListActiveWeapon = listActiveWeapon.ToArray();
+		mChanged = true;
 	}
 
 	/// <summary>

@@ -28,12 +28,13 @@ public class SocialReport : ScriptableObject {
     /// </summary>
     private double complete = 100;
     /// <summary>
-    /// Only the leaderboard is reported here; nothing is sent unless the local user is already
-    /// signed in.
+    /// Reports the leaderboard score and the achievements; nothing is sent unless the local user is
+    /// already signed in.
     /// </summary>
     public void Start() {
 		if (Social.localUser.authenticated) {
             ReportToLeaderboard();
+            ReportToAchivements();
         }
     }
 

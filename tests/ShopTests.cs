@@ -95,6 +95,11 @@ public class ShopTests
 		Assert.True(Utilizer.FindChildByName(Card(WeaponType.MACHINEGUN).transform, "BtnUpgrade").gameObject.activeSelf);
 		Assert.Equal("2", Text(Card(WeaponType.MACHINEGUN), "LblWeaponNumberSelect"));
 		Assert.Contains("unlock", Play.Sounds);
+		Program.Press("Card_PISTOL/BtnUpgrade");
+		Program.Press("PanelWeaponUpgrade/BtnBack");
+		Program.Press("Card_MACHINEGUN/BtnUpgrade");
+		Assert.Equal("2", Text(Upgrade, "LblWeaponNumberSelect"));
+		Program.Press("PanelWeaponUpgrade/BtnBack");
 
 		Program.Press("WeaponSelect/BtnPlay");
 		Play.Frames(30);
@@ -104,34 +109,74 @@ public class ShopTests
 		Assert.Equal("/30", HUDManager.Instance.TxtBulletMax[1].text);
 		Assert.Empty(Play.Errors);
 	}
+
+	[Fact]
+	public void SelectTakesACarriedWeaponOutSoABoughtOneIsCarriedIntoTheRun()
+	{
+		Play.Start();
+		Profile profile = SaveManager.MyProfile;
+		int[] owned = profile.ListUnlockWeapon;
+		owned[(int)WeaponType.MACHINEGUN] = owned[(int)WeaponType.SHOTGUN] = owned[(int)WeaponType.SNIPER] = 1;
+		profile.ListUnlockWeapon = owned;
+		profile.ListActiveWeapon = new[] { 0, 1, 2 };
+		Program.Press("Menu/BtnShop");
+
+		Program.Press("Card_PISTOL/BtnSelect");
+		Program.Press("Card_SNIPER/BtnSelect");
+
+		Assert.Equal("3", Text(Card(WeaponType.SNIPER), "LblWeaponNumberSelect"));
+		Assert.False(Utilizer.FindChildByName(Card(WeaponType.PISTOL).transform, "WeaponSelected").gameObject.activeSelf);
+		Program.Press("WeaponSelect/BtnPlay");
+		Play.Frames(30);
+		Assert.Equal(WeaponType.MACHINEGUN, Play.Player.CurrentWeapon.CurrentWeaponType);
+		Assert.Equal(WeaponType.SNIPER, ((WeaponBase)Play.Player.WeaponList[2]).CurrentWeaponType);
+		Assert.Empty(Play.Errors);
+	}
+
+	[Fact]
+	public void TheShopInARunRebuildsTheWeaponsPastAnEmptySlotAndTimeRunsAgain()
+	{
+		Play.Start();
+		Play.Run();
+		Program.Press("HUD/BtnShop");
+		Assert.Equal(0f, Time.timeScale);
+
+		Program.Press("WeaponSelect/BtnPlay");
+		Play.Frames(2);
+
+		Assert.Equal(WeaponType.PISTOL, Play.Player.CurrentWeapon.CurrentWeaponType);
+		Assert.True(Time.timeScale > 0);
+		Assert.Empty(Play.Errors);
+	}
 }
 
 /// <summary>The rule the shop's slots rest on: SelectWeaponManager.WeaponSelect.</summary>
 public class ShopRuleTests
 {
 	[Fact]
-	public void OnlyAnOwnedWeaponNotCarriedGoesIntoTheFirstEmptySlotAndNoneWhenFull()
+	public void AnOwnedWeaponGoesIntoTheFirstEmptySlotACarriedOneLeavesAndTheLastOneStays()
 	{
 		Play.Start();
 		Profile profile = SaveManager.MyProfile;
 		int[] owned = profile.ListUnlockWeapon;
 		owned[(int)WeaponType.SHOTGUN] = owned[(int)WeaponType.BOW] = owned[(int)WeaponType.KNIFE] = 1;
 		profile.ListUnlockWeapon = owned;
-		// The shop opens with every slot taken, so no owned card fills a slot by itself.
-		profile.ListActiveWeapon = new[] { 2, 0, 3 };
+		profile.ListActiveWeapon = new[] { 0, 2, -1 };
+		// Filling the cards as the shop opens changes no slot.
 		Program.Press("Menu/BtnShop");
-		profile.ListActiveWeapon = new[] { -1, (int)WeaponType.PISTOL, -1 };
+		Assert.Equal(new[] { 0, 2, -1 }, profile.ListActiveWeapon);
 		SelectWeaponManager shop = UIManager.Instance.selectWeaponManager;
 
 		shop.WeaponSelect(WeaponType.MACHINEGUN);
-		shop.WeaponSelect(WeaponType.PISTOL);
-		Assert.Equal(new[] { -1, 0, -1 }, profile.ListActiveWeapon);
-
-		shop.WeaponSelect(WeaponType.SHOTGUN);
-		Assert.Equal(new[] { 2, 0, -1 }, profile.ListActiveWeapon);
 		shop.WeaponSelect(WeaponType.BOW);
 		shop.WeaponSelect(WeaponType.KNIFE);
-		Assert.Equal(new[] { 2, 0, 3 }, profile.ListActiveWeapon);
+		Assert.Equal(new[] { 0, 2, 3 }, profile.ListActiveWeapon);
+
+		shop.WeaponSelect(WeaponType.PISTOL);
+		shop.WeaponSelect(WeaponType.BOW);
+		shop.WeaponSelect(WeaponType.SHOTGUN);
+		Assert.Equal(new[] { 2, -1, -1 }, profile.ListActiveWeapon);
+		Play.Frames(1);
 		Assert.Equal("1", Utilizer.FindChildByName(shop.listWeaponInfo[(int)WeaponType.SHOTGUN].transform, "LblWeaponNumberSelect").GetComponent<UILabel>().text);
 	}
 }

@@ -155,10 +155,42 @@ public class RankingTests
 		Program.Press("Menu/BtnRanking");
 
 		Assert.False(Social.localUser.authenticated);
+		Assert.True(MenuScreen.instance.resetDialog.activeSelf);
 		Assert.Empty(Rows());
 		Assert.Empty(Reported());
 		Assert.Equal(before, File.ReadAllText(scores));
 		Assert.Empty(Play.Errors);
+	}
+
+	[Fact]
+	public void TheRankingButtonReportsTheAchievementsTheProfileReached()
+	{
+		Play.Start(user: "ann");
+		List<string> log = UiSteps.Log();
+		SaveManager.MyProfile.Score = 321;
+		SaveManager.MyProfile.CountGamePlay = 12;
+		SaveManager.MyProfile.CountKilledEnemy = 150;
+
+		Program.Press("Menu/BtnRanking");
+
+		Assert.Equal(new[] { "distance100", "distance300", "play10", "kill100" },
+		             log.Where(l => l.StartsWith("Successfully reported achievement")).Select(l => l.Split('.').Last()));
+	}
+
+	[Fact]
+	public void TheResetDialogOpensUntilTheFirstSignInWhichTheProfileKeeps()
+	{
+		string profile = Path.GetTempFileName();
+		File.Delete(profile);
+		Play.Start(user: "ann", profile: profile);
+		Program.Press("Menu/BtnRanking");
+		Assert.True(MenuScreen.instance.resetDialog.activeSelf);
+		Program.Press("ResetDialog/BtnClose");
+
+		Play.Start(profile: profile);
+		Program.Press("Menu/BtnRanking");
+
+		Assert.False(MenuScreen.instance.resetDialog.activeSelf);
 	}
 }
 

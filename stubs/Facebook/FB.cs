@@ -1,9 +1,12 @@
 // Stand-in for the Facebook SDK's FB (sign-in and scores service): the local user the host names, and the
-// scores of the local players kept in the host's scores file.
+// scores of the local players kept in the host's scores file. There is no art here, so a user's picture is a blank
+// one of the asked size.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
+using System.Web;
+using UnityEngine;
 
 public static class FB
 {
@@ -19,7 +22,7 @@ public static class FB
 
 	/// <summary>
 	/// "/me/scores" POST (formData "score") sets the user's score; "/app/scores" GET answers every player's score,
-	/// best first. The callback runs at once.
+	/// best first; "/ID/picture?width=W&height=H" GET answers the user's picture. The callback runs at once.
 	/// </summary>
 	public static void API(string query, HttpMethod method, FacebookDelegate<FBResult> callback, Dictionary<string, string> formData = null)
 	{
@@ -44,6 +47,11 @@ public static class FB
 		{
 			JsonArray sorted = new JsonArray(ReadScores().OrderByDescending(s => (long)s["score"]).ToArray());
 			result = new FBResult(new JsonObject { ["data"] = sorted }.ToJsonString(), null);
+		}
+		else if (path.EndsWith("/picture") && method == HttpMethod.GET)
+		{
+			var size = HttpUtility.ParseQueryString(query.Substring(path.Length));
+			result = new FBResult(null, null, new Texture2D(int.Parse(size["width"]), int.Parse(size["height"])));
 		}
 		else
 			result = new FBResult(null, "unsupported request " + method + " " + path);
