@@ -29,7 +29,7 @@ public static class FB
 		string path = query.Split('?')[0];
 		FBResult result;
 		if (!IsLoggedIn)
-			result = new FBResult(null, "not signed in");
+			result = new FBResult(null);
 		else if (path == "/me/scores" && method == HttpMethod.POST)
 		{
 			List<JsonNode> data = ReadScores();
@@ -41,20 +41,20 @@ public static class FB
 			}
 			mine["score"] = long.Parse(formData["score"]);
 			WriteScores(new JsonObject { ["data"] = new JsonArray(data.ToArray()) }.ToJsonString());
-			result = new FBResult("true", null);
+			result = new FBResult("true");
 		}
 		else if (path == "/app/scores" && method == HttpMethod.GET)
 		{
 			JsonArray sorted = new JsonArray(ReadScores().OrderByDescending(s => (long)s["score"]).ToArray());
-			result = new FBResult(new JsonObject { ["data"] = sorted }.ToJsonString(), null);
+			result = new FBResult(new JsonObject { ["data"] = sorted }.ToJsonString());
 		}
 		else if (path.EndsWith("/picture") && method == HttpMethod.GET)
 		{
 			var size = HttpUtility.ParseQueryString(query.Substring(path.Length));
-			result = new FBResult(null, null, new Texture2D(int.Parse(size["width"]), int.Parse(size["height"])));
+			result = new FBResult(null, new Texture2D(int.Parse(size["width"]), int.Parse(size["height"])));
 		}
 		else
-			result = new FBResult(null, "unsupported request " + method + " " + path);
+			result = new FBResult(null);
 		if (callback != null) callback(result);
 	}
 

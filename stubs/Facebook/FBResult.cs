@@ -1,15 +1,13 @@
-// Stand-in for the Facebook SDK's FBResult: the text or picture a request answered, or its error.
+// Stand-in for the Facebook SDK's FBResult: the text or the picture a request answered; neither when it failed.
 public class FBResult
 {
-	public FBResult(string text, string error, UnityEngine.Texture2D texture = null)
+	public FBResult(string text, UnityEngine.Texture2D texture = null)
 	{
 		Text = text;
-		Error = error;
 		Texture = texture;
 	}
 
 	public string Text { get; private set; }
-	public string Error { get; private set; }
 	public UnityEngine.Texture2D Texture { get; private set; }
 }
 

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 public class BetterList<T>
 {
-	public T[] buffer = new T[8];
+	T[] buffer = new T[8];
 	public int size;
 
 	public T this[int i]

@@ -4,8 +4,6 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static int targetFrameRate = -1;
-		public static string loadedLevelName { get; internal set; }
-		public static bool isPlaying { get { return true; } }
 
 		/// <summary>At the end of this frame every object but the DontDestroyOnLoad ones goes, and the scene is built again.</summary>
 		public static void LoadLevel(string name) { Engine.LoadLevel(name); }

@@ -3,10 +3,8 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		/// <summary>Half the view's height in world units.</summary>
 		public float orthographicSize = 5f;
-		public float depth;
 
 		/// <summary>The enabled camera tagged MainCamera.</summary>
 		public static Camera main

@@ -1,5 +1,5 @@
-// Stand-in for the engine's colliders: boxes (a sphere and a mesh as their bounding boxes) on an object and
-// the rigidbody they belong to.
+// Stand-in for the engine's colliders: boxes (a mesh as its bounding box) on an object and the rigidbody they
+// belong to.
 using System;
 
 namespace UnityEngine
@@ -48,12 +48,6 @@ namespace UnityEngine
 	{
 		public Vector3 size = Vector3.one;
 		internal override Vector3 LocalSize { get { return size; } }
-	}
-
-	public class SphereCollider : Collider
-	{
-		public float radius = 0.5f;
-		internal override Vector3 LocalSize { get { return Vector3.one * radius * 2; } }
 	}
 
 	/// <summary>A mesh collider stands in as the box of its mesh's bounds.</summary>

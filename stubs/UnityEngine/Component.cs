@@ -1,6 +1,4 @@
 // Stand-in for the engine's Component and Behaviour: what every part of a GameObject shares.
-using System;
-
 namespace UnityEngine
 {
 	public class Component : Object
@@ -23,23 +21,13 @@ namespace UnityEngine
 			set { go.tag = value; }
 		}
 
-		public bool CompareTag(string t) { return go.tag == t; }
-
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
-		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
 
 		public Rigidbody rigidbody { get { return go.rigidbody; } }
 		public Rigidbody2D rigidbody2D { get { return go.rigidbody2D; } }
 		public Collider collider { get { return go.collider; } }
-		public ParticleSystem particleSystem { get { return go.particleSystem; } }
-		public Renderer renderer { get { return go.renderer; } }
-		public Camera camera { get { return go.camera; } }
-
-		public void SendMessage(string methodName, object value = null) { go.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value); }
 	}
 
 	public class Behaviour : Component
@@ -58,7 +46,5 @@ namespace UnityEngine
 				Engine.EnabledChanged(this);
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return isEnabled && go.activeInHierarchy; } }
 	}
 }

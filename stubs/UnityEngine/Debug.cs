@@ -5,13 +5,11 @@ namespace UnityEngine
 	{
 		public static void Log(object message) { EngineHost.Log(message == null ? "Null" : message.ToString()); }
 		public static void LogWarning(object message) { Log(message); }
-		public static void LogError(object message) { Log(message); }
 	}
 
 	public static class Gizmos
 	{
 		public static Color color;
 		public static void DrawSphere(Vector3 center, float radius) { }
-		public static void DrawWireSphere(Vector3 center, float radius) { }
 	}
 }

@@ -149,7 +149,6 @@ namespace UnityEngine
 			Time.unscaledDeltaTime = dt;
 			Time.deltaTime = dt * Time.timeScale;
 			Time.time += Time.deltaTime;
-			Time.unscaledTime += dt;
 			Time.frameCount++;
 
 			RunStarts();
@@ -202,7 +201,6 @@ namespace UnityEngine
 		{
 			Action build;
 			if (!scenes.TryGetValue(level, out build)) throw new ArgumentException("No scene registered as " + level);
-			Application.loadedLevelName = level;
 			int first = objects.Count;
 			Loading = true;
 			try { build(); }
@@ -224,11 +222,6 @@ namespace UnityEngine
 		internal static void CancelInvoke(MonoBehaviour target, string method)
 		{
 			invokes.RemoveAll(i => i.target == target && (method == null || i.method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour target, string method)
-		{
-			return invokes.Exists(i => i.target == target && i.method == method);
 		}
 
 		static void RunInvokes()

@@ -16,8 +16,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -26,11 +24,6 @@ namespace UnityEngine
 			ownTransform.go = this;
 			components.Add(ownTransform);
 			if (inScene) Engine.Register(this);
-		}
-
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components) AddComponent(t);
 		}
 
 		public Transform transform { get { return ownTransform; } }
@@ -56,8 +49,6 @@ namespace UnityEngine
 			Engine.ActiveChanged(this, was);
 		}
 
-		public bool CompareTag(string t) { return tag == t; }
-
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
 		public Component AddComponent(Type type)
@@ -78,13 +69,6 @@ namespace UnityEngine
 			foreach (Component c in components)
 				if (c is T t && !c.destroyed) return t;
 			return default(T);
-		}
-
-		public Component GetComponent(Type type)
-		{
-			foreach (Component c in components)
-				if (type.IsInstanceOfType(c) && !c.destroyed) return c;
-			return null;
 		}
 
 		public T[] GetComponents<T>()
@@ -119,8 +103,6 @@ namespace UnityEngine
 		public Rigidbody2D rigidbody2D { get { return GetComponent<Rigidbody2D>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
 
 		/// <summary>Calls the named method on every script of this object that has it (any access).</summary>
 		public void SendMessage(string methodName, object value = null)
@@ -131,8 +113,6 @@ namespace UnityEngine
 					Engine.Call(mb, methodName, value, true);
 		}
 
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { SendMessage(methodName, value); }
-
 		/// <summary>The first active object of that name in the scene, or null.</summary>
 		public static GameObject Find(string name)
 		{
@@ -141,6 +121,4 @@ namespace UnityEngine
 			return null;
 		}
 	}
-
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 }

@@ -1,5 +1,5 @@
-// Stand-ins for the engine's parts that only keep their state here: particles, animator states, audio sources,
-// renderers, sprites, textures, scriptable objects and the serialisation attribute.
+// Stand-ins for the engine's parts that do nothing or only keep their state here: particles, animators, audio
+// sources, renderers, sprites, textures, scriptable objects and the serialisation attribute.
 using System;
 
 namespace UnityEngine
@@ -9,29 +9,21 @@ namespace UnityEngine
 
 	public class ParticleSystem : Component
 	{
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		public void Play() { }
+		public void Stop() { }
 	}
 
-	/// <summary>Keeps the state last played; animation clips and their events are art and are not run.</summary>
+	/// <summary>Animation clips and their events are art and are not run.</summary>
 	public class Animator : Behaviour
 	{
-		public string currentState { get; private set; }
-		public void Play(string stateName) { currentState = stateName; }
-		public void Play(string stateName, int layer, float normalizedTime) { currentState = stateName; }
+		public void Play(string stateName) { }
+		public void Play(string stateName, int layer, float normalizedTime) { }
 	}
 
-	public class AudioSource : Behaviour
-	{
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
-	}
+	public class AudioSource : Behaviour { }
 
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 		public string sortingLayerName = "Default";
 		public int sortingOrder;
 	}
@@ -44,19 +36,12 @@ namespace UnityEngine
 
 	public class Sprite : Object { }
 
-	public class Texture : Object
-	{
-		public int width, height;
-	}
+	public class Texture : Object { }
 
 	/// <summary>A blank picture of the given size: the art itself is not part of the game's code.</summary>
 	public class Texture2D : Texture
 	{
-		public Texture2D(int width, int height)
-		{
-			this.width = width;
-			this.height = height;
-		}
+		public Texture2D(int width, int height) { }
 	}
 
 	/// <summary>Script objects outside the scene: created by CreateInstance, they get no messages.</summary>

@@ -12,20 +12,10 @@ namespace UnityEngine
 
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
 
-		public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-
 		public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-
-		public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
 
 		/// <summary>Runs the routine at once up to its first yield, then resumes it each frame after Update.</summary>
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-
-		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class Coroutine : YieldInstruction
@@ -44,8 +34,4 @@ namespace UnityEngine
 		internal readonly float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
-
-	public class WaitForFixedUpdate : YieldInstruction { }
-
-	public class WaitForEndOfFrame : YieldInstruction { }
 }

@@ -38,8 +38,6 @@ namespace UnityEngine
 			if (!IsNull(obj)) Engine.QueueDestroy(obj, t);
 		}
 
-		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
-
 		public static Object Instantiate(Object original) { return Cloner.Clone(original, null, null); }
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)

@@ -18,8 +18,6 @@ namespace UnityEngine
 			ignored[layer1, layer2] = ignored[layer2, layer1] = ignore;
 		}
 
-		public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignored[layer1, layer2]; }
-
 		internal static void Reset()
 		{
 			Array.Clear(ignored, 0, ignored.Length);
@@ -146,7 +144,7 @@ namespace UnityEngine
 			{
 				if ((layerMask & (1 << c.go.layer)) == 0) continue;
 				float t = Enter(c.bounds, origin, dir);
-				if (t >= 0 && t <= distance) hits.Add(new RaycastHit(c, origin + dir * t, t));
+				if (t >= 0 && t <= distance) hits.Add(new RaycastHit(c, t));
 			}
 			hits.Sort((x, y) => x.distance.CompareTo(y.distance));
 			return hits.ToArray();
@@ -181,7 +179,6 @@ namespace UnityEngine
 
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size / 2; }
 
-		public Vector3 size { get { return extents * 2; } }
 		public Vector3 min { get { return center - extents; } }
 		public Vector3 max { get { return center + extents; } }
 	}
@@ -189,21 +186,13 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public Vector3 point;
 		public float distance;
 
-		internal RaycastHit(Collider collider, Vector3 point, float distance)
+		internal RaycastHit(Collider collider, float distance)
 		{
 			this.collider = collider;
-			this.point = point;
 			this.distance = distance;
 		}
-
-		public Transform transform
-		{
-			get { Rigidbody rb = collider.attachedRigidbody; return rb != null ? rb.transform : collider.transform; }
-		}
-		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
 	}
 
 	public class Collision

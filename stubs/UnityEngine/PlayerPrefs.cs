@@ -42,14 +42,7 @@ namespace UnityEngine
 				File.WriteAllText(EngineHost.PlayerPrefsPath, JsonSerializer.Serialize(Values));
 		}
 
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-
-		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-
-		public static void DeleteAll() { Values.Clear(); Save(); }
-
 		public static void SetInt(string key, int value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
-		public static void SetFloat(string key, float value) { Set(key, value.ToString("R", CultureInfo.InvariantCulture)); }
 		public static void SetString(string key, string value) { Set(key, value); }
 
 		public static int GetInt(string key, int defaultValue = 0)

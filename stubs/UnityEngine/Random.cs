@@ -12,7 +12,5 @@ namespace UnityEngine
 
 		/// <summary>An int in [min, max), max excluded; min when the range is empty.</summary>
 		public static int Range(int min, int max) { return max <= min ? min : source.Next(min, max); }
-
-		public static float value { get { return (float)source.NextDouble(); } }
 	}
 }

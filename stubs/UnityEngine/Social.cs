@@ -1,5 +1,5 @@
 // Stand-in for the engine's Social API over a platform's sign-in and leaderboards, plain: the local user the
-// host names (EngineHost.LocalUser) signs in, nobody else; reported scores and progress are kept in memory.
+// host names (EngineHost.LocalUser) signs in, nobody else; reported scores are kept in memory.
 using System;
 using System.Collections.Generic;
 using UnityEngine.SocialPlatforms;
@@ -11,12 +11,8 @@ namespace UnityEngine
 	{
 		static readonly LocalUser user = new LocalUser();
 		static readonly List<Score> scores = new List<Score>();
-		static readonly Dictionary<string, double> progress = new Dictionary<string, double>();
 
 		public static ILocalUser localUser { get { return user; } }
-
-		/// <summary>Progress reported per achievement id.</summary>
-		public static IDictionary<string, double> Achievements { get { return progress; } }
 
 		public static void ReportScore(long score, string board, Action<bool> callback)
 		{
@@ -27,7 +23,6 @@ namespace UnityEngine
 
 		public static void ReportProgress(string achievementID, double value, Action<bool> callback)
 		{
-			if (user.authenticated) progress[achievementID] = value;
 			callback(user.authenticated);
 		}
 
@@ -50,7 +45,6 @@ namespace UnityEngine
 		{
 			user.authenticated = false;
 			scores.Clear();
-			progress.Clear();
 		}
 	}
 }
@@ -60,7 +54,6 @@ namespace UnityEngine.SocialPlatforms
 	public interface IUserProfile
 	{
 		string userName { get; }
-		string id { get; }
 	}
 
 	public interface ILocalUser : IUserProfile
@@ -71,7 +64,6 @@ namespace UnityEngine.SocialPlatforms
 
 	public interface IScore
 	{
-		string leaderboardID { get; }
 		long value { get; }
 		string userID { get; }
 		DateTime date { get; }

@@ -6,8 +6,6 @@ namespace UnityEngine
 		public static float deltaTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
 		public static float time { get; internal set; }
-		public static float unscaledTime { get; internal set; }
-		public static float realtimeSinceStartup { get { return unscaledTime; } }
 		public static int frameCount { get; internal set; }
 		public static float fixedDeltaTime = 0.02f;
 		/// <summary>0 stops scaled time: physics, delayed calls and timed waits stand still; Update still runs.</summary>
@@ -15,7 +13,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			deltaTime = unscaledDeltaTime = time = unscaledTime = 0;
+			deltaTime = unscaledDeltaTime = time = 0;
 			frameCount = 0;
 			timeScale = 1f;
 		}

@@ -40,7 +40,6 @@ namespace UnityEngine
 			Engine.ActiveChanged(go, was);
 		}
 
-		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
@@ -98,8 +97,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
 		{
@@ -107,9 +104,5 @@ namespace UnityEngine
 			if (relativeTo == Space.Self) localRotation = localRotation * turn;
 			else rotation = turn * rotation;
 		}
-
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-
-		public void Translate(Vector3 translation) { position += rotation * translation; }
 	}
 }

@@ -4,5 +4,4 @@ public class tk2dSpriteAnimationFrame
 	public int spriteId;
 	public bool triggerEvent;
 	public int eventInt;
-	public string eventInfo;
 }

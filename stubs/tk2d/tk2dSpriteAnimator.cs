@@ -6,8 +6,6 @@ using UnityEngine;
 public class tk2dSpriteAnimator : MonoBehaviour
 {
 	public tk2dSpriteAnimationClip[] clips = new tk2dSpriteAnimationClip[0];
-	public string defaultClip;
-	public bool playAutomatically;
 
 	public Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip> AnimationCompleted;
 	public Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip, int> AnimationEventTriggered;
@@ -17,11 +15,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
 	[NonSerialized] float clipTime;
 	[NonSerialized] int step;
 	[NonSerialized] int randomFrame;
-
-	void Awake()
-	{
-		if (playAutomatically && !string.IsNullOrEmpty(defaultClip)) Play(defaultClip);
-	}
 
 	/// <summary>Starts the named clip from its first frame, unless that clip is already playing.</summary>
 	public void Play(string name)
