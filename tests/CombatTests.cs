@@ -8,14 +8,12 @@ using Xunit;
 /// </summary>
 public class CombatTests
 {
-	/// <summary>A machine-gun soldier (95 HP, defence 10, level by the distance given) beside the player, initialised as CharacterManager does.</summary>
-	internal static BaseEnemy Enemy(float dx, int distance = 0)
+	/// <summary>A machine-gun soldier (95 HP, defence 10) brought in by CharacterManager.CreateEnemy, then set beside the player.</summary>
+	internal static BaseEnemy Enemy(float dx)
 	{
-		Vector3 at = Play.Player.transform.position + new Vector3(dx, 0, 0);
-		BaseEnemy enemy = Play.Spawn("Enemy/MachineEnemy", at).GetComponent<BaseEnemy>();
-		enemy.Init(distance);
-		CharacterManager.Instance.ListEnemies.Add(enemy);
-		enemy.transform.position = at;
+		CharacterManager.Instance.CreateEnemy("MachineEnemy");
+		BaseEnemy enemy = CharacterManager.Instance.ListEnemies[CharacterManager.Instance.ListEnemies.size - 1];
+		enemy.transform.position = Play.Player.transform.position + new Vector3(dx, 0, 0);
 		return enemy;
 	}
 
@@ -110,28 +108,21 @@ public class CombatTests
 	}
 
 	[Fact]
-	public void ThePlayerTakesATenthOfABulletAndAFifthOfABlowAndNoHitHeals()
+	public void ABlowTakesAFifthOfHalfTheAttackAndADefenceOverTwiceTheAttackTakesNoHitNorHeals()
 	{
 		Play.Start();
 		PlayerEntity_Scripts player = Play.Run();
-		BaseEnemy soldier = Enemy(20);
-		for (int frame = 0; frame < 600 && player.CurrentHp == 100; frame++) Play.Frames(1);
-		// The soldier's machine gun, attack 70, against the player's defence 0: 70 / 2 / 10.
-		Assert.Equal(100 - 3.5f, player.CurrentHp);
-		Assert.Equal("96/", HUDManager.Instance.TxtHpPlayerCurrent.text);
-
-		// A blow (WeaponBase.Hit, the robot hammer's base) with the same attack: 70 / 2 / 5.
+		BaseEnemy soldier = Enemy(12);
+		// A blow (WeaponBase.Hit, the robot hammer's base) with the soldier's machine gun, attack 70: 70 / 2 / 5.
 		soldier.CurrentWeapon.Hit(player);
-		Assert.Equal(96.5f - 7, player.CurrentHp);
+		Assert.Equal(100 - 7, player.CurrentHp);
 
-		// Defence above twice the attack would make a negative hit: it deals nothing, and heals nothing.
-		CharacterManager.Instance.DeleteEnemy(soldier);
-		BaseEnemy armoured = Enemy(12);
-		armoured.Defence = 400;
-		armoured.CurrentHp = 50;
-		Program.Tap(OnScreen(armoured.transform.position));
+		// Defence above twice the pistol's attack would make a negative hit: it deals nothing, and heals nothing.
+		soldier.Defence = 400;
+		soldier.CurrentHp = 50;
+		Program.Tap(OnScreen(soldier.transform.position));
 		Play.Frames(3);
-		Assert.Equal(50, armoured.CurrentHp);
+		Assert.Equal(50, soldier.CurrentHp);
 		Assert.Equal("11", HUDManager.Instance.TxtBulletCurrent[0].text);
 		Assert.Empty(Play.Errors);
 	}

@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The level around the player (MapManager and the map prefabs): the ground laid as he runs, the fence, the oil
-/// barrel and the tower with its gift box, and the prison with its hostage.
+/// The level around the player (MapManager and the map prefabs): the ground laid as he runs, the obstacles laid in
+/// turn (the fence, the oil barrel, the tower with its gift box, the prison with its hostage), and the friends'
+/// best-distance markers with the new-score fever.
 /// </summary>
 public class MapTests
 {
@@ -19,8 +21,32 @@ public class MapTests
 		return go;
 	}
 
+	/// <summary>A leg of the run: 10 frames running right, then a shot at the nearest enemy ahead unless an obstacle is nearer.</summary>
+	internal static void Leg()
+	{
+		Program.Joystick(1, 0, 10);
+		if (Player.CurrentWeapon.BulletCurrent == 0) Program.Press("Slot0");
+		float x = Player.transform.position.x, end = float.MaxValue;
+		Vector3? aim = null;
+		foreach (Transform obstacle in MapManager.Instance.ListObstructions) if (obstacle.position.x > x) end = Math.Min(end, obstacle.position.x);
+		foreach (BaseEnemy enemy in CharacterManager.Instance.ListEnemies)
+		{
+			Vector3 at = enemy.transform.position;
+			if (enemy.CurrentHp > 0 && at.x > x && at.x < end) { end = at.x; aim = at; }
+		}
+		if (aim != null) Program.Tap(CombatTests.OnScreen(aim.Value + Vector3.up));
+	}
+
+	/// <summary>Runs legs until the game has put an object of the type in the scene.</summary>
+	internal static T RunTo<T>() where T : Component
+	{
+		T found = null;
+		for (int leg = 0; leg < 80 && (found = UnityEngine.Object.FindObjectOfType<T>()) == null; leg++) Leg();
+		return found;
+	}
+
 	/// <summary>Taps the play area at a world point until done, a shot at a time, reloading when the gun is empty.</summary>
-	static void ShootAt(Vector3 point, Func<bool> done)
+	internal static void ShootAt(Vector3 point, Func<bool> done)
 	{
 		for (int shot = 0; shot < 40 && !done(); shot++)
 		{
@@ -65,14 +91,16 @@ public class MapTests
 	}
 
 	[Fact]
-	public void AFenceBlocksThePlayerUntilShotDownThenCracksFadesAndLetsHimThrough()
+	public void AtTenMetresAFenceIsLaidThatBlocksThePlayerUntilShotDownAndFifteenMetresOnAnOilBarrel()
 	{
 		Play.Start();
 		Play.Run();
-		GameObject fence = Obstacle("Fence", Player.transform.position + new Vector3(15, 5, 0));
-		FenceEntity_Scripts entity = fence.GetComponent<FenceEntity_Scripts>();
+		// Laid 100 ahead of the camera as the distance reaches 10 m.
+		FenceEntity_Scripts entity = RunTo<FenceEntity_Scripts>();
+		GameObject fence = entity.gameObject;
+		Assert.Equal(200, fence.transform.position.x, 1f);
 
-		Program.Joystick(1, 0, 120);
+		for (int leg = 0; leg < 40 && !Player.ForceStop; leg++) Leg();
 		Assert.True(Player.ForceStop);
 		Assert.True(Player.transform.position.x < fence.transform.position.x - 2);
 		Assert.True(Listed(MapManager.Instance.ListObstructions, fence.transform));
@@ -92,6 +120,8 @@ public class MapTests
 
 		Program.Joystick(1, 0, 60);
 		Assert.True(Player.transform.position.x > fence.transform.position.x + 5);
+		// Obstacles come in turn every 15 m: next the oil barrel, at 25 m.
+		Assert.Equal(350, RunTo<OilEntity>().transform.position.x, 1f);
 		Assert.Empty(Play.Errors);
 	}
 
@@ -221,6 +251,27 @@ public class MapTests
 		Assert.Equal(420f, entity.MaxHP);
 		entity.GetShootAtContact(105, Vector3.zero);
 		Assert.Equal(new Rect(-0.25f, 0, 1, 1), entity.HpBarContent.ClipRect);
+		Assert.Empty(Play.Errors);
+	}
+
+	[Fact]
+	public void SignedInTheFriendsBestDistancesStandAlongTheCourseAndPassingOnesOwnBringsNewScoreAndFever()
+	{
+		string scores = Path.GetTempFileName();
+		File.WriteAllText(scores, "{'data':[{'score':16,'user':{'id':'b','name':'Bob'}},{'score':19,'user':{'id':'me','name':'Me'}},{'score':14,'user':{'id':'a','name':'Ann'}}]}".Replace('\'', '"'));
+		Play.Start("me", scores: scores);
+		Play.Run();
+		// The user runs past his own best, which the HUD shows as 19m.
+		for (int leg = 0; leg < 80 && HUDManager.Instance.TxtDistance.text != "19m"; leg++) Leg();
+
+		List<ScoreMap> markers = new List<ScoreMap>(UnityEngine.Object.FindObjectsOfType<ScoreMap>());
+		markers.Sort((a, b) => a.transform.position.x.CompareTo(b.transform.position.x));
+		Assert.Equal(new[] { "Ann 14m", "Bob 16m", "Me 19m" }, markers.ConvertAll(m => m.lbName.text + " " + m.lbScore.text));
+		Assert.All(markers, m => Assert.True(m.body.activeSelf));
+		// Only one's own marker, passed, shows the new score.
+		Assert.Equal(new[] { false, false, true }, markers.ConvertAll(m => m.newScore.activeSelf));
+		Assert.True(HUDManager.Instance.newScore.activeSelf);
+		Assert.True(Player.IsFeverTime);
 		Assert.Empty(Play.Errors);
 	}
 }

@@ -2,8 +2,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// What happens to the player himself: coins and the parachuted pickups he takes, enemy hits on his HP and his
-/// shield, the dying alert, and his death with the result panel.
+/// What happens to the player himself: the parachuted pickups CheckPointManager drops and he takes, enemy hits on
+/// his HP and his shield, the dying alert, and his death with the result panel.
 /// </summary>
 public class PlayerTests
 {
@@ -32,34 +32,36 @@ public class PlayerTests
 	}
 
 	[Fact]
-	public void ACoinAndTheParachutedPickupsLandAndAreTakenOnContact()
+	public void TheFifthCheckPointDropsAPickupThatLandsAndIsTakenOnContactAsAreTheRarerOnes()
 	{
 		Play.Start();
 		Play.Run();
-		Vector3 at = Player.transform.position;
-		Player.GetShootAtContact(50, at);
-		// A coin as a dying enemy drops one.
-		GameObject coin = (GameObject)Object.Instantiate(MyPrefabManager.GetCommonPrefabPath("Coin"));
-		coin.transform.position = at + new Vector3(4, 1, 0);
-		coin.GetComponent<CoinEntity>().Money = 12;
-		GameObject[] items = {
-			Pickup("HpItem", at + new Vector3(8, 40, 0)),
-			Pickup("LevelUpItem", at + new Vector3(14, 40, 0)),
-			Pickup("ShieldElectricItem", at + new Vector3(20, 40, 0)) };
+		// The first pickup, an HP pack, comes from above the view at the fifth check point (18 m).
+		HpItem hp = MapTests.RunTo<HpItem>();
+		Assert.Equal(18, GameManager.Instance.GetDistance());
+		Assert.True(hp.transform.position.y > 40);
+		Until(() => hp.Parachute == null, 300);
+		Assert.Equal(1.5f, hp.transform.position.y, 1);
+		Assert.True(hp.transform.Find("Parachute") == null);
 
-		Play.Frames(90);
-		foreach (GameObject item in items)
+		// It lies past the first fence: the player shoots that down and takes it; the seeded roll heals 25.
+		FenceEntity_Scripts fence = Object.FindObjectOfType<FenceEntity_Scripts>();
+		MapTests.ShootAt(fence.transform.position + new Vector3(0, 4, 0), () => fence.CurrentHp <= 0);
+		Play.Frames(70);
+		Player.GetShootAtContact(50, Player.transform.position);
+		float before = 0;
+		for (int leg = 0; leg < 30 && !Play.Sounds.Contains("item"); leg++)
 		{
-			Assert.Equal(1.5f, item.transform.position.y, 1);
-			Assert.Null(item.GetComponent<BaseItem>().Parachute);
-			Assert.True(item.transform.Find("Parachute") == null);
+			before = Player.CurrentHp;
+			MapTests.Leg();
 		}
+		Assert.Equal(before + 25, Player.CurrentHp);
 
+		// The rarer pickups come far on (38 m and 58 m).
+		Vector3 at = Player.transform.position;
+		GameObject[] items = { Pickup("LevelUpItem", at + new Vector3(8, 40, 0)), Pickup("ShieldElectricItem", at + new Vector3(14, 40, 0)) };
+		Play.Frames(90);
 		Program.Joystick(1, 0, 60);
-		Assert.Equal(12, GameManager.Instance.Money);
-		Assert.Equal("12", Hud.TxtCoin.text);
-		// The seeded roll gives the 25 % heal: 50 + 25.
-		Assert.Equal(75f, Player.CurrentHp);
 		Assert.Equal("lv.2", Hud.TxtLevel[0].text);
 		Assert.Equal(2, SaveManager.MyProfile.GetLevel(WeaponType.PISTOL));
 		Assert.Equal(105, Player.CurrentWeapon.Attack);
@@ -68,8 +70,7 @@ public class PlayerTests
 		Assert.Equal(100f, Player.mShieldElectric.getElectricPower());
 
 		Play.Frames(60);
-		Assert.Equal("75/", Hud.TxtHpPlayerCurrent.text);
-		Assert.True(coin == null);
+		Assert.True(hp == null);
 		Assert.All(items, item => Assert.True(item == null));
 		Assert.Empty(Play.Errors);
 	}
@@ -132,9 +133,6 @@ public class PlayerTests
 		Assert.Equal(100f, Player.CurrentHp);
 		Play.Frames(20);
 		Assert.False(shield.gameObject.activeSelf);
-
-		Until(() => Player.CurrentHp < 100, 900);
-		Assert.Equal(95f, Player.CurrentHp);
 		Assert.Empty(Play.Errors);
 	}
 

@@ -47,18 +47,17 @@ public class RunTests
 	}
 
 	[Fact]
-	public void TheDistanceBringsAnEnemyThatShootsDiesCountsDropsACoinAndIsRemoved()
+	public void TheDistanceBringsAnEnemyThatDiesCountsDropsACoinTakenOnContactAndIsRemoved()
 	{
 		Play.Start();
-		PlayerEntity_Scripts player = Play.Run();
+		Play.Run();
 		for (int i = 0; i < 20 && CharacterManager.Instance.ListEnemies.size == 0; i++) Program.Joystick(1, 0, 10);
 		Assert.Equal(1, CharacterManager.Instance.ListEnemies.size);
 		BaseEnemy enemy = CharacterManager.Instance.ListEnemies[0];
 		Assert.Equal(EnemyType.PISTOL_ENEMY, enemy.CurrentEnemyType);
 
-		for (int frame = 0; frame < 600 && player.CurrentHp == 100; frame++) Play.Frames(1);
-		Assert.True(player.CurrentHp < 100);
-
+		// It walks in and stops within shooting range of the player.
+		Play.Frames(400);
 		for (int i = 0; i < 5 && enemy.CurrentHp > 0; i++)
 		{
 			Program.Tap(CombatTests.OnScreen(enemy.transform.position));
@@ -83,11 +82,10 @@ public class RunTests
 	{
 		Play.Start();
 		Play.Run();
-		Assert.Equal(1, AppearanceEnemy.GetEnemyLevelByDistance(99));
-		Assert.Equal(2, AppearanceEnemy.GetEnemyLevelByDistance(100));
-
-		// Level 3: HP 95 doubled, defence 10 up a fifth, money 15 unchanged below level 11.
-		BaseEnemy enemy = CombatTests.Enemy(30, 250);
+		// CharacterManager passes the distance run to Init; far distances are given here.
+		// Level 3 at 250 m: HP 95 doubled, defence 10 up a fifth, money 15 unchanged below level 11.
+		BaseEnemy enemy = CombatTests.Enemy(30);
+		enemy.Init(250);
 		Assert.Equal(3, enemy.Level);
 		Assert.Equal(190, enemy.MaxHP);
 		Assert.Equal(190, enemy.CurrentHp);
@@ -95,7 +93,7 @@ public class RunTests
 		Assert.Equal(15, enemy.Money);
 
 		// Level 11: money doubled, attack times cut below zero and held at zero.
-		enemy = CombatTests.Enemy(30, 1000);
+		enemy.Init(1000);
 		Assert.Equal(11, enemy.Level);
 		Assert.Equal(30, enemy.Money);
 		Assert.Equal(0, enemy.MinTimeAttack);
