@@ -79,14 +79,15 @@ public class SelectWeaponManager : BaseWindow
 		}
 		List<int> listActiveWeapon = new List<int>(SaveManager.MyProfile.ListActiveWeapon);
 		int slot = listActiveWeapon.IndexOf((int)weaponType);
+		int emptySlot = listActiveWeapon.IndexOf(-1);
 		if(slot >= 0 && listActiveWeapon.FindAll(weapon => weapon >= 0).Count > 1)
 		{
 			listActiveWeapon.RemoveAt(slot);
 			listActiveWeapon.Add(-1);
 		}
-		else if(slot < 0 && SaveManager.MyProfile.ListUnlockWeapon[(int)weaponType] >= 0 && listActiveWeapon.IndexOf(-1) >= 0)
+		else if(slot < 0 && SaveManager.MyProfile.ListUnlockWeapon[(int)weaponType] >= 0 && emptySlot >= 0)
 		{
-			listActiveWeapon[listActiveWeapon.IndexOf(-1)] = (int)weaponType;
+			listActiveWeapon[emptySlot] = (int)weaponType;
 		}
 		else
 		{

@@ -60,4 +60,12 @@ public static class Play
 		go.transform.position = position;
 		return go;
 	}
+
+	/// <summary>Marks the weapons owned in the profile, as a purchase does.</summary>
+	public static void Own(params WeaponType[] weapons)
+	{
+		int[] owned = SaveManager.MyProfile.ListUnlockWeapon;
+		foreach (WeaponType weapon in weapons) owned[(int)weapon] = 1;
+		SaveManager.MyProfile.ListUnlockWeapon = owned;
+	}
 }

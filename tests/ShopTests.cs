@@ -115,9 +115,7 @@ public class ShopTests
 	{
 		Play.Start();
 		Profile profile = SaveManager.MyProfile;
-		int[] owned = profile.ListUnlockWeapon;
-		owned[(int)WeaponType.MACHINEGUN] = owned[(int)WeaponType.SHOTGUN] = owned[(int)WeaponType.SNIPER] = 1;
-		profile.ListUnlockWeapon = owned;
+		Play.Own(WeaponType.MACHINEGUN, WeaponType.SHOTGUN, WeaponType.SNIPER);
 		profile.ListActiveWeapon = new[] { 0, 1, 2 };
 		Program.Press("Menu/BtnShop");
 
@@ -158,9 +156,7 @@ public class ShopRuleTests
 	{
 		Play.Start();
 		Profile profile = SaveManager.MyProfile;
-		int[] owned = profile.ListUnlockWeapon;
-		owned[(int)WeaponType.SHOTGUN] = owned[(int)WeaponType.BOW] = owned[(int)WeaponType.KNIFE] = 1;
-		profile.ListUnlockWeapon = owned;
+		Play.Own(WeaponType.SHOTGUN, WeaponType.BOW, WeaponType.KNIFE);
 		profile.ListActiveWeapon = new[] { 0, 2, -1 };
 		// Filling the cards as the shop opens changes no slot.
 		Program.Press("Menu/BtnShop");

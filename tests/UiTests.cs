@@ -207,9 +207,7 @@ public class ProfileTests
 		profile.Money = 4321;
 		profile.SetLevel(3, WeaponType.PISTOL);
 		profile.SetLevel(2, WeaponType.SHOTGUN);
-		int[] owned = profile.ListUnlockWeapon;
-		owned[(int)WeaponType.SHOTGUN] = 1;
-		profile.ListUnlockWeapon = owned;
+		Play.Own(WeaponType.SHOTGUN);
 		profile.ListActiveWeapon = new[] { (int)WeaponType.SHOTGUN, (int)WeaponType.PISTOL, -1 };
 
 		Play.Start(profile: file);
@@ -237,9 +235,7 @@ public class SoundTests
 	public void ShotsReloadRicochetExplosionPickupsAndIdleWeaponsPlayTheirGroupsOnTheirBuses()
 	{
 		Play.Start();
-		int[] owned = SaveManager.MyProfile.ListUnlockWeapon;
-		owned[(int)WeaponType.CHAINSAW] = 1;
-		SaveManager.MyProfile.ListUnlockWeapon = owned;
+		Play.Own(WeaponType.CHAINSAW);
 		SaveManager.MyProfile.ListActiveWeapon = new[] { (int)WeaponType.PISTOL, (int)WeaponType.CHAINSAW, -1 };
 		List<string> log = UiSteps.Log();
 		PlayerEntity_Scripts player = Play.Run();
