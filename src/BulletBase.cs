@@ -401,6 +401,9 @@ public class BulletBase : MonoBehaviour
 					                                        movementMagnitude * 2,layerMask.value);
 					foreach(RaycastHit hit in hitss)
 					{
+						// A bullet removed by an earlier hit of this step hits nothing more.
+						if(!mStart)
+							break;
 						// An electric shield stops only bullets that were not fired by the player.
 						if(hit.collider.tag.Equals("ShieldElectric") && !weaponFire.Equals("Player"))
 						{
@@ -440,6 +443,8 @@ public class BulletBase : MonoBehaviour
 					                                        movementMagnitude * 2,layerMask.value);
 					foreach(RaycastHit hit in hitss)
 					{
+						if(!mStart)
+							break;
 						if(hit.collider.tag.Equals("ShieldElectric") && !weaponFire.Equals("Player"))
 						{
 							ShowEnergy(hit.collider.transform);

@@ -483,7 +483,7 @@ public class CharacterEntity :  MonoBehaviour
                 Blood mBlood = ObjectPoolExtensions.Spawn<Blood>(GameManager.Instance.bloodPrefab);
 				mBlood.transform.parent = transform.parent;
                 // Blood sits at the character's x but at the hit's height.
-                mBlood.transform.localPosition = new Vector2(transform.localPosition.x, contactPoint.y);
+                mBlood.transform.position = new Vector2(transform.position.x, contactPoint.y);
 				// The blood's mirroring follows the last stored attack direction.
 				if(directionEnemyAttack == BulletDirection.LEFT_TO_RIGHT)
 				{

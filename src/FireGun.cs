@@ -27,8 +27,12 @@ public class FireGun : WeaponBase {
 
 	private void OnDisable()
 	{
-		// Hides the tank and cuts the looping flame sound when the weapon is switched away.
+		// Hides the tank and puts out the flame when the weapon is switched away, as the finger's
+		// release is not seen while it is away.
 		fuelTank.gameObject.SetActive(false);
+		isPress = false;
+		fireScript.gameObject.SetActive(false);
+		fireEffect.particleSystem.Stop();
 		MasterAudio.StopAllOfSound("flame_shot");
 	}
 	
@@ -96,7 +100,7 @@ public class FireGun : WeaponBase {
 		{
 			foreach (Touch touch in Input.touches)
 			{
-				if(touch.phase != TouchPhase.Ended)
+				if(touch.phase != TouchPhase.Ended && touch.phase != TouchPhase.Canceled)
 				{
 					if(UICamera.selectedObject != null && UICamera.selectedObject.name == "TouchTarget")
 					{
@@ -128,7 +132,7 @@ public class FireGun : WeaponBase {
 			{
 				if(touch.fingerId == touchIndex)
 				{
-					if(touch.phase == TouchPhase.Ended)
+					if(touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
 					{
 						isPress = false;
 						fireScript.gameObject.SetActive(false);

@@ -196,8 +196,11 @@ public class GameManager : MonoBehaviour
         // Session coins are added to the saved total and also kept as the last session's amount.
         SaveManager.MyProfile.Money += money;
         SaveManager.MyProfile.SessionMoney = money;
-        sound.transform.parent = null;
-        sound.transform.localPosition = Vector3.zero;
+        if (sound != null)
+        {
+            sound.transform.parent = null;
+            sound.transform.localPosition = Vector3.zero;
+        }
         PlaylistController.Instances[1].StopPlaylist(false);
 
         MasterAudio.GrabBusByName("Shot").volume = SaveManager.MySettings.VolumeEffect;
@@ -210,8 +213,11 @@ public class GameManager : MonoBehaviour
     {
         SaveManager.MyProfile.Money += money;
         SaveManager.MyProfile.SessionMoney = money;
-        sound.transform.parent = null;
-        sound.transform.localPosition = Vector3.zero;
+        if (sound != null)
+        {
+            sound.transform.parent = null;
+            sound.transform.localPosition = Vector3.zero;
+        }
         PlaylistController.Instances[1].StopPlaylist(false);
         PlaylistController.Instances[0].StopPlaylist(false);
 

@@ -144,8 +144,8 @@ public class HUDManager : MonoBehaviour
         while (HpPlayerBar.value < newHP && !mIsChangeHP)
         {
             HpPlayerBar.value += 0.01f;
-            // The shown number is the bar fraction times 100, not the real HP.
-            TxtHpPlayerCurrent.text = ((int)(HpPlayerBar.value * 100 ) ).ToString() + "/";
+            // The shown number is the bar fraction of the max HP.
+            TxtHpPlayerCurrent.text = ((int)(HpPlayerBar.value * hpPlayerMax ) ).ToString() + "/";
             yield return new WaitForSeconds(0.01f);
         }
     }
@@ -267,7 +267,7 @@ public class HUDManager : MonoBehaviour
 
     public void KillIncrease()
     {
-        int KillNumber = int.Parse(TxtKillNumber.text.Split('/')[mCurrentWeapon]);
+        int KillNumber = int.Parse(TxtKillNumber.text, NumberStyles.AllowThousands, CultureInfo.InvariantCulture);
         KillNumber++;
         TxtKillNumber.text = KillNumber.ToString();
     }

@@ -57,11 +57,9 @@ public class Helicopter : WeaponBase {
 
 	public override void CreateBullet (Vector2 posEnd)
 	{
-		if(IsVibrating || IsReloading || BulletCurrent < 1) return;
+		if(IsVibrating || IsReloading || BulletCurrent < 1 || IsChange) return;
 		
 		if(BulletCurrent >= 1) {
-			// Ammo is spent and the radio sound played before the switch check, so a cancelled
-			// call still costs a charge.
 			BulletCurrent--;
 		}
 		if(CurrentCharacterType == CharacterType.PLAYER) {

@@ -52,13 +52,11 @@ public class Pistol : WeaponBase
     {
         base.CreateBullet(posEnd);
 
-        if (IsVibrating || IsReloading || BulletCurrent < 1)
+        if (IsVibrating || IsReloading || BulletCurrent < 1 || IsChange)
         {
             return;
         }
 
-        // Ammo and the HUD update happen before the IsChange check. A shot during a weapon change
-        // still uses a round and turns the arm, but spawns nothing.
         if (BulletCurrent >= 1)
         {
             BulletCurrent--;

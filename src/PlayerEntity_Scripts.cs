@@ -236,7 +236,8 @@ public class PlayerEntity_Scripts : CharacterEntity {
 			// Stops the outgoing weapon's sounds before switching.
 			var previousWeapon = CurrentWeapon;
 			
-			MasterAudio.StopAllSoundsOfTransform(previousWeapon.transform);
+			if(previousWeapon != null)
+				MasterAudio.StopAllSoundsOfTransform(previousWeapon.transform);
 			
 			// weaponIndex must be within the list; a slot filled with null gives a null
 			// CurrentWeapon.
@@ -410,7 +411,8 @@ public class PlayerEntity_Scripts : CharacterEntity {
 			}
 			if(CurrentHp <= 0)
 			{
-				Died();
+				if(CurrentActionType != ActionType.DIED)
+					Died();
 				HUDManager.Instance.SetHpPlayerBar(0, MaxHP);
 				HUDManager.Instance.SetHpPlayerBar(0, MaxHP);
 			}
@@ -444,7 +446,8 @@ public class PlayerEntity_Scripts : CharacterEntity {
 			}
 			if(CurrentHp <= 0)
 			{
-				Died();
+				if(CurrentActionType != ActionType.DIED)
+					Died();
 			}
 			else
 				HUDManager.Instance.SetHpPlayerBar(CurrentHp, MaxHP);

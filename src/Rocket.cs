@@ -84,7 +84,7 @@ public class Rocket : WeaponBase
     {
         base.CreateBullet(posEnd);
 
-        if (IsVibrating || IsReloading || BulletCurrent < 1)
+        if (IsVibrating || IsReloading || BulletCurrent < 1 || IsChange)
         {
             return;
         }

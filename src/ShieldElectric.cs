@@ -107,8 +107,8 @@ public class ShieldElectric : BulletBase
 					{
 						// Example: an enemy bullet with attack 40 against player defence 20 drains
 						// (20 - 5) / 10 = 1.5 power. This drain is not scaled by frame time,
-						// unlike contact damage.
-						SetElectricPower(ElectricPower - (bullet.Attack/2 - CharacterManager.Instance.player.Defence/4)/10);
+						// unlike contact damage, but is likewise clamped at zero.
+						SetElectricPower(ElectricPower - Mathf.Max(0, (bullet.Attack/2 - CharacterManager.Instance.player.Defence/4)/10));
 						CharacterManager.Instance.player.GetShootAtContact2(bullet.transform.position);
 						bullet.RemoveBullet(transform);
 					}

@@ -59,7 +59,7 @@ public class ShotGun : WeaponBase
     {
         base.CreateBullet(posEnd);
 
-        if (IsVibrating || IsReloading || BulletCurrent < 1)
+        if (IsVibrating || IsReloading || BulletCurrent < 1 || IsChange)
         {
             return;
         }
@@ -80,8 +80,6 @@ public class ShotGun : WeaponBase
             UpdateEulerAngles(posEnd);    
         }
 
-        // As in the pistol, the round is spent and the HUD updated even when the change flag
-        // cancels the shot.
         if (IsChange)
         {
             return;

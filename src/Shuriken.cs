@@ -41,7 +41,7 @@ public class Shuriken : WeaponBase
     {
         base.CreateBullet(posEnd);
 
-        if (IsVibrating || IsReloading || BulletCurrent < 1)
+        if (IsVibrating || IsReloading || BulletCurrent < 1 || IsChange)
         {
             return;
         }

@@ -62,7 +62,7 @@ public class Sniper : WeaponBase
 
 		// The base call may already have started an auto reload for enemies, so this guard drops
 		// the shot that triggered it.
-		if (IsVibrating || IsReloading || BulletCurrent < 1)
+		if (IsVibrating || IsReloading || BulletCurrent < 1 || IsChange)
 		{
 			return;
 		}
@@ -78,8 +78,6 @@ public class Sniper : WeaponBase
 			UpdateEulerAngles(posEnd);
 		}
 
-		// While a weapon change is running, ammo is still spent and the aim still turns, but no
-		// sound, animation or bullet is produced.
 		if (IsChange)
 			return;
 

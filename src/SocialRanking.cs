@@ -17,7 +17,9 @@ public class SocialRanking : MonoBehaviour {
 		if(!Social.localUser.authenticated)
 		{
 			SocialManager.Instance.Init();
-			ScriptableObject.CreateInstance<SocialReport>().Start();
+			SocialReport report = ScriptableObject.CreateInstance<SocialReport>();
+			report.Start();
+			Destroy(report);
 			// Authentication may finish asynchronously, so a first call can return here and need
 			// repeating.
 			if(!Social.localUser.authenticated)

@@ -79,9 +79,9 @@ public class WeaponInfo : WeaponStatus
 		if(btnUpgrade!=null) 
 		{
 			BtnUpgrade = btnUpgrade;
-			// A nonzero sort number marks a card as an equipped slot, and such cards never show
-			// the upgrade button.
-			if(mNumberSort!=0) 
+			// A nonzero sort number marks a card as an equipped slot, and such cards hide the
+			// upgrade button unless the weapon is owned (below).
+			if(numberSort!=0) 
 			{
 				BtnUpgrade.gameObject.SetActive (false);
 			}
@@ -149,7 +149,8 @@ public class WeaponInfo : WeaponStatus
 			lbUpgrade.text = LocalizationManager.Instance.TextInGame.upgrade_uc_2line;
 
 			// Buttons turn gray when the player cannot afford the action, but they stay clickable.
-			if(WeaponDataTemp.GetMoneyToUpgradeWeaponByLevel(mLevel,mWeaponType) > SaveManager.MyProfile.Money)
+			// The upgrade costs the price of the next level, as the upgrade dialog charges it.
+			if(WeaponDataTemp.GetMoneyToUpgradeWeaponByLevel(Mathf.Min(mLevel + 1, WeaponDataTemp.LevelMax),mWeaponType) > SaveManager.MyProfile.Money)
 			{
 				lbUpgrade.color = Color.gray;
 			}

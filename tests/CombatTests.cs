@@ -57,7 +57,7 @@ public class CombatTests
 	[Fact]
 	public void ASlotButtonSwitchesWeaponAndTheCurrentSlotReloadsOnlyWhenNotFull()
 	{
-		Carry((int)WeaponType.PISTOL, (int)WeaponType.MACHINEGUN, -1);
+		Carry((int)WeaponType.PISTOL, (int)WeaponType.MACHINEGUN, (int)WeaponType.ROCKET);
 		PlayerEntity_Scripts player = Play.Run();
 		HUDManager hud = HUDManager.Instance;
 
@@ -83,6 +83,16 @@ public class CombatTests
 		Assert.Equal(30, gun.BulletCurrent);
 		Assert.Equal("30", hud.TxtBulletCurrent[1].text);
 		Assert.Equal(0, hud.Gun[1].fillAmount);
+
+		// A tap while the switch back to the rocket is under way fires nothing and spends nothing.
+		Program.Press("HUD/Slot2");
+		Play.Frames(10);
+		Program.Tap(new Vector2(1000, 400));
+		Program.Press("HUD/Slot0");
+		Play.Frames(150);
+		Program.Press("HUD/Slot2");
+		Program.Tap(new Vector2(1000, 400));
+		Assert.Equal("1", hud.TxtBulletCurrent[2].text);
 		Assert.Empty(Play.Errors);
 	}
 

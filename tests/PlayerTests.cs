@@ -109,6 +109,10 @@ public class PlayerTests
 		// The alert stays lit at a steady half alpha.
 		Play.Frames(5);
 		Assert.Equal(0.5f, Alert.GetComponent<UISprite>().alpha);
+		// Further hits do not kill him again: time stays stopped behind the result panel.
+		Player.GetHit(10);
+		Player.GetShootAtContact(10, Player.transform.position);
+		Assert.Equal(0f, Time.timeScale);
 		Assert.Empty(Play.Errors);
 	}
 

@@ -306,6 +306,11 @@ namespace UnityEngine
 		{
 			if (ReferenceEquals(obj, null) || obj.destroyed) return;
 			GameObject go = obj as GameObject;
+			if (obj is ScriptableObject)
+			{
+				obj.destroyed = true;
+				return;
+			}
 			if (go == null)
 			{
 				Component c = (Component)obj;

@@ -32,7 +32,7 @@ namespace UnityEngine
 		public override int GetHashCode() { return GetInstanceID(); }
 		public override string ToString() { return name; }
 
-		/// <summary>Destroys the object (a GameObject with its children, or one component) at the end of the frame, or t seconds of scaled time later.</summary>
+		/// <summary>Destroys the object (a GameObject with its children, one component or a script object) at the end of the frame, or t seconds of scaled time later.</summary>
 		public static void Destroy(Object obj, float t = 0)
 		{
 			if (!IsNull(obj)) Engine.QueueDestroy(obj, t);
