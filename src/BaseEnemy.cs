@@ -435,7 +435,7 @@ public class BaseEnemy : CharacterEntity {
 	void CreateCoin (int money)
 	{
 		GameObject xu = Instantiate (iconCoin) as GameObject;
-		xu.transform.localPosition = MyTransform.localPosition;
+		xu.transform.position = MyTransform.position;
 		
 		xu.GetComponent<CoinEntity> ().Money = money;
 		xu.SetActive (true);

@@ -264,12 +264,12 @@ public class DroneEnemy : BaseEnemy
 			var move = iTween.Hash("position", target, "time", (Vector3.Distance(target, MyTransform.position) / 30f), "easetype", iTween.EaseType.easeOutCubic,
 			                       "oncomplete", "OnMoveDone");
 			iTween.MoveTo(gameObject, move);
-			// This compares a screen pixel x with a world x.
-			if (targetX < MyTransform.position.x)
+			// Tilts towards the side of the new point.
+			if (target.x < MyTransform.position.x)
 			{
 				MyTransform.localEulerAngles = new Vector3(0, 0, 10);
 			}
-			else if (targetX > MyTransform.position.x)
+			else if (target.x > MyTransform.position.x)
 			{
 				MyTransform.localEulerAngles = new Vector3(0, 0, -10);
 			}

@@ -84,13 +84,14 @@ public class FenceEntity_Scripts : BaseEnemy {
 		if(LayerMask.LayerToName(collision.gameObject.layer).Equals("Default"))
 		{
 			StartCoroutine(IESetKinematic());
-			HpBar.transform.localEulerAngles = new Vector3(-transform.localEulerAngles.x,-transform.localEulerAngles.x,-transform.localEulerAngles.z);
+			HpBar.transform.localEulerAngles = new Vector3(-transform.localEulerAngles.x,-transform.localEulerAngles.y,-transform.localEulerAngles.z);
 		}else if(LayerMask.LayerToName(collision.gameObject.layer).Equals("Player"))
 		{
 		   characterEntity = collision.gameObject.GetComponent<CharacterEntity>();
 		   character.Add(characterEntity);
 		   // Each player character that touches the fence is held until the fence is removed.
-		   characterEntity.ForceStop = true;
+		   if(characterEntity != null)
+		      characterEntity.ForceStop = true;
 		}
 	}
 	

@@ -189,9 +189,10 @@ public class Hostage : CharacterEntity
         if(targetEnemy == null || (targetEnemy != null && targetEnemy.CurrentHp <= 0))
         {
             int index = 0;
+            // The nearest of the following enemies after the first replaces it.
             for(int i = 0; i < listEnemies.size - 1; i ++)
             {
-                if(listEnemies[i].ForceFollowPlayer && Vector3.Distance(transform.position, listEnemies[i].transform.position) > Vector2.Distance(transform.position, listEnemies[i + 1].transform.position))
+                if(listEnemies[i + 1].ForceFollowPlayer && Vector2.Distance(transform.position, listEnemies[index].transform.position) > Vector2.Distance(transform.position, listEnemies[i + 1].transform.position))
                     {
                     index = i + 1;
                 }

@@ -244,6 +244,9 @@ public class MotobikeEnemy : BaseEnemy
             if (rightToLeftDirection == false)
             {
                 ForceStop = false;
+                // A wait cut short by the turn gives back the distance it added.
+                if (Wait)
+                    DistanceToTarget -= MinDistanceToObstruction;
                 Wait = false;
                 rightToLeftDirection = true;
             }

@@ -193,14 +193,15 @@ public class OilEntity : CharacterEntity
             {
                 StartCoroutine(IESetKinematic());
                 rigidbody.drag = 0f;
-                HpBar.transform.localEulerAngles = new Vector3(-transform.localEulerAngles.x, -transform.localEulerAngles.x, - transform.localEulerAngles.z);
+                HpBar.transform.localEulerAngles = new Vector3(-transform.localEulerAngles.x, -transform.localEulerAngles.y, - transform.localEulerAngles.z);
             }
             else if (LayerMask.LayerToName(collision.gameObject.layer).Equals("Player"))
             {
                 // Colliding players are held with ForceStop until RemoveFence releases them.
                 characterEntity = collision.gameObject.GetComponent<CharacterEntity>();
                 character.Add(characterEntity);
-                characterEntity.ForceStop = true;
+                if (characterEntity != null)
+                    characterEntity.ForceStop = true;
             }
         }
 

@@ -211,13 +211,15 @@ public class ParachuteEnemy : BaseEnemy
             CurrentAnimator.AnimationCompleted = HitCompleteDelegate;
         }
 
-        // Any hit removes the parachute. Only the first hit lowers drag and starts the air-time
-        // clock; once drag is 5 later hits skip this.
+        // Any hit removes the parachute. Only the first hit in the air, under the parachute's drag
+        // of 20, lowers drag and starts the air-time clock from zero; later hits, and hits after
+        // landing (drag 0), skip this.
         DeleteParachute();
-        if (MyRigidbody.drag != 5.0f)
+        if (MyRigidbody.drag > 5.0f)
         {
             MyRigidbody.drag = 5.0f;
             isHitOnAir = true;
+            elapsedTimeToGrounding = 0.0f;
         }
 
         CurrentHp -= damage;

@@ -97,6 +97,34 @@ public class CombatTests
 	}
 
 	[Fact]
+	public void AParachutistShotInTheAirDiesOfTheFallButOneShotStandingTakesOnlyTheShot()
+	{
+		Play.Start();
+		Play.Run();
+		CharacterManager.Instance.CreateEnemy("ParachuteEnemy");
+		BaseEnemy standing = CharacterManager.Instance.ListEnemies[0];
+		for (int frame = 0; frame < 600 && !standing.ForceFollowPlayer; frame++) Play.Frames(1);
+		for (int shot = 0; shot < 10 && standing.CurrentHp == 95; shot++)
+		{
+			Program.Tap(OnScreen(standing.transform.position));
+			Play.Frames(30);
+		}
+		// A second later a barrel rolls against him: a pistol shot, no fall.
+		Play.Frames(60);
+		Play.Spawn("Map/Oil", standing.transform.position);
+		Play.Frames(5);
+		Assert.Equal(95 - 47.5f, standing.CurrentHp);
+
+		CharacterManager.Instance.CreateEnemy("ParachuteEnemy");
+		BaseEnemy falling = CharacterManager.Instance.ListEnemies[1];
+		Play.Frames(200);
+		Program.Tap(OnScreen(falling.transform.position));
+		for (int frame = 0; frame < 300 && !falling.ForceFollowPlayer; frame++) Play.Frames(1);
+		Assert.Equal(ActionType.DIED, falling.CurrentActionType);
+		Assert.Empty(Play.Errors);
+	}
+
+	[Fact]
 	public void EachShopWeaponDamagesAnEnemyInFront()
 	{
 		for (int type = 0; type < 13; type++)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -174,21 +175,20 @@ public class MapTests
 		BoxGift box = UnityEngine.Object.FindObjectOfType<BoxGift>();
 		Assert.NotNull(box);
 		Assert.Equal(tower.transform.position.x, box.transform.position.x, 1);
+		// The tower's coin and its sniper's drop where they stood.
+		CoinEntity[] coins = UnityEngine.Object.FindObjectsOfType<CoinEntity>();
+		Assert.Equal(2, coins.Length);
+		Assert.All(coins, coin => Assert.Equal(tower.transform.position.x, coin.transform.position.x, 1));
 
 		Play.Frames(70);
 		Assert.False(tower.activeSelf);
 		Assert.False(Listed(MapManager.Instance.ListObstructions, tower.transform));
 
-		// The player runs to the box: the leg on which he touches it pays the stage's 2 × 1000 coins.
-		int gain = 0;
-		for (int leg = 0; leg < 30 && box != null; leg++)
-		{
-			int money = GameManager.Instance.Money;
-			Program.Joystick(1, 0, 10);
-			gain = GameManager.Instance.Money - money;
-		}
+		// The player runs to the box, which pays the stage's 2 × 1000 coins, and takes the coins beside it.
+		int money = GameManager.Instance.Money + coins.Sum(coin => coin.Money);
+		for (int leg = 0; leg < 30 && (box != null || coins.Any(coin => coin != null)); leg++) Program.Joystick(1, 0, 10);
 		Assert.True(box == null);
-		Assert.Equal(2000, gain);
+		Assert.Equal(2000, GameManager.Instance.Money - money);
 		Assert.NotNull(UnityEngine.Object.FindObjectOfType<ToyEntity>());
 		Play.Frames(5);
 		Assert.Equal(GameManager.Instance.Money.ToString("N0", System.Globalization.CultureInfo.InvariantCulture), HUDManager.Instance.TxtCoin.text);
@@ -219,11 +219,21 @@ public class MapTests
 		Program.Joystick(1, 0, 120);
 		Assert.True(hostage.transform.position.x > start + 20);
 
-		// An enemy comes in; the player holds fire, the hostage shoots it.
-		CharacterManager.Instance.CreateEnemy("PistolEnemy");
-		BaseEnemy enemy = CharacterManager.Instance.ListEnemies[CharacterManager.Instance.ListEnemies.size - 1];
-		for (int frame = 0; frame < 800 && enemy.CurrentHp == enemy.MaxHP; frame++) Play.Frames(1);
-		Assert.True(enemy.CurrentHp < enemy.MaxHP);
+		// Three enemies instead of the one the run brought; the player holds fire, the hostage shoots the nearest, here
+		// the first, behind him.
+		CharacterManager.Instance.DeleteEnemy(CharacterManager.Instance.ListEnemies[0]);
+		BaseEnemy[] enemies = new BaseEnemy[3];
+		float[] away = { -10, 40, 25 };
+		for (int i = 0; i < 3; i++)
+		{
+			CharacterManager.Instance.CreateEnemy("PistolEnemy");
+			enemies[i] = CharacterManager.Instance.ListEnemies[i];
+			enemies[i].transform.position = hostage.transform.position + new Vector3(away[i], 0, 0);
+			enemies[i].ForceFollowPlayer = true;
+		}
+		for (int frame = 0; frame < 800 && enemies[0].CurrentHp == enemies[0].MaxHP; frame++) Play.Frames(1);
+		Assert.True(enemies[0].CurrentHp < enemies[0].MaxHP);
+		Assert.Equal(enemies[2].MaxHP, enemies[2].CurrentHp);
 		Assert.Empty(Play.Errors);
 	}
 
