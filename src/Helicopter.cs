@@ -69,7 +69,6 @@ public class Helicopter : WeaponBase {
 		if(CurrentCharacterType == CharacterType.PLAYER && posEnd != Vector2.zero) {
 			UpdateEulerAngles(posEnd);
 		}
-		if(IsChange) return;
 		PlayAttackSound();
 		CurrentAnimator.Play ("Shot");
 	}

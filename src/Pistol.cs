@@ -72,12 +72,6 @@ public class Pistol : WeaponBase
             UpdateEulerAngles(posEnd);    
         }
         
-        // Sound, animation and bullet are skipped while a change is pending.
-        if (IsChange)
-        {
-            return;
-        }
-
         PlayAttackSound();
 
         // Play animation shot.

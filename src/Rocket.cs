@@ -105,11 +105,6 @@ public class Rocket : WeaponBase
             UpdateEulerAngles(Util.BallisticVel(posEnd, this.transform.position));
         }
 
-        if (IsChange)
-        {
-            return;
-        }
-
         PlayAttackSound();
 
         // Play animation shot.

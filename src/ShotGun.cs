@@ -80,11 +80,6 @@ public class ShotGun : WeaponBase
             UpdateEulerAngles(posEnd);    
         }
 
-        if (IsChange)
-        {
-            return;
-        }
-
         PlayAttackSound();
 
         // Play animation shot.

@@ -61,11 +61,6 @@ public class Shuriken : WeaponBase
             UpdateEulerAngles(posEnd);
         }
 
-        if (IsChange)
-        {
-            return;
-        }
-
         // Resets to the first frame so rapid throws restart the animation.
         CurrentAnimator.StopAndResetFrame();
 

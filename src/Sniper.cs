@@ -78,9 +78,6 @@ public class Sniper : WeaponBase
 			UpdateEulerAngles(posEnd);
 		}
 
-		if (IsChange)
-			return;
-
 		PlayAttackSound();
 		AnimationShot();
 		CartoucheAction();
