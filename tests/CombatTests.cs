@@ -104,11 +104,7 @@ public class CombatTests
 		CharacterManager.Instance.CreateEnemy("ParachuteEnemy");
 		BaseEnemy standing = CharacterManager.Instance.ListEnemies[0];
 		for (int frame = 0; frame < 600 && !standing.ForceFollowPlayer; frame++) Play.Frames(1);
-		for (int shot = 0; shot < 10 && standing.CurrentHp == 95; shot++)
-		{
-			Program.Tap(OnScreen(standing.transform.position));
-			Play.Frames(30);
-		}
+		MapTests.ShootAt(standing.transform.position, () => standing.CurrentHp < 95);
 		// A second later a barrel rolls against him: a pistol shot, no fall.
 		Play.Frames(60);
 		Play.Spawn("Map/Oil", standing.transform.position);
