@@ -394,6 +394,8 @@ public class BaseEnemy : CharacterEntity {
 			TimeToNextShoot -= (value - 1) / 8f * TimeToNextShoot;
 			MinTimeAttack -= (value - 1) / 8f * MinTimeAttack;
 			MaxTimeAttack -= (value - 1) / 8f * MaxTimeAttack;
+			if (TimeToNextShoot < 0)
+				TimeToNextShoot = 0;
 			if (MinTimeAttack < 0)
 				MinTimeAttack = 0;
 			if (MaxTimeAttack < 0)

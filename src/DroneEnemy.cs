@@ -216,6 +216,7 @@ public class DroneEnemy : BaseEnemy
 	
 	private void AttackTimeOut()
 	{
+		if (CurrentActionType == ActionType.DIED) return;
 		attacking = false;
         // This value is not used below; the direction comes from bulletPoint and bulletPointEnd.
         Vector2 dirAngle = bulletPoint.position - bulletPoint.right;

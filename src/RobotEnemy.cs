@@ -172,7 +172,7 @@ public class RobotEnemy : BaseEnemy {
 	
 	IEnumerator ShootLaser ()
 	{
-				// Death is checked only once, before the charge effect.
+				// Death is checked before the charge effect and again after it.
 				if (CurrentActionType == ActionType.DIED) yield break;
 		
 				// The aim is taken before the 0.3s wait, so the bullet goes where the target was.
@@ -185,6 +185,7 @@ public class RobotEnemy : BaseEnemy {
 				effect.SetActive(true);
 		
 				yield return new WaitForSeconds (0.3f);
+				if (CurrentActionType == ActionType.DIED) yield break;
 		
 				CurrentWeapon.CreateBullet (playerPos);
 		
