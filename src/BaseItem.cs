@@ -66,7 +66,7 @@ public class BaseItem : MonoBehaviour
 
     public virtual void OnCollisionEnter(Collision coll)
     {
-        if(((Transform)coll.transform).name.Equals("MeshPiece"))
+        if(coll.transform.name.Equals("MeshPiece"))
         {
             // Drag is nonzero only until the first ground contact, so this block runs once.
             if(rigidbody.drag != 0)
@@ -81,7 +81,7 @@ public class BaseItem : MonoBehaviour
 				}
             }
         }
-        else if(((Transform)coll.transform).tag.Equals("Player"))
+        else if(coll.transform.tag.Equals("Player"))
         {
             Destroy(Parachute);
             transform.parent = coll.transform;

@@ -29,7 +29,7 @@ public class BowBullet : BulletBase
 		MyRigidbody.freezeRotation = true;
 		MyRigidbody.rotation = transform.rotation;
 
-		((BoxCollider) GetComponent<BoxCollider>()).enabled = false;
+		GetComponent<BoxCollider>().enabled = false;
 
 		Vector3 vo = transform.localEulerAngles;
 		// The rotation is cleared before re-parenting, then the saved z angle is applied again,

@@ -474,9 +474,9 @@ public class CharacterEntity :  MonoBehaviour
 		// Players and soft enemies bleed. Robots, tanks, bikes and flying robots throw sparks
 		// instead. Any enemy must derive from BaseEnemy or the cast fails.
 		if( CurrentCharacterType ==CharacterType.PLAYER ||
-		   (CurrentCharacterType == CharacterType.ENEMY && ((BaseEnemy)((object)this)).CurrentEnemyType != EnemyType.ROBOT_ENEMY 
-		  && ((BaseEnemy)((object)this)).CurrentEnemyType != EnemyType.TANK_ENEMY && ((BaseEnemy)((object)this)).CurrentEnemyType != EnemyType.MOTOBIKE_ENEMY
-		  && ((BaseEnemy)((object)this)).CurrentEnemyType != EnemyType.FLYINGROBOT_EMENY) )
+		   (CurrentCharacterType == CharacterType.ENEMY && ((BaseEnemy)this).CurrentEnemyType != EnemyType.ROBOT_ENEMY 
+		  && ((BaseEnemy)this).CurrentEnemyType != EnemyType.TANK_ENEMY && ((BaseEnemy)this).CurrentEnemyType != EnemyType.MOTOBIKE_ENEMY
+		  && ((BaseEnemy)this).CurrentEnemyType != EnemyType.FLYINGROBOT_EMENY) )
 		{
 			if(!isBurned)
 			{
@@ -504,10 +504,10 @@ public class CharacterEntity :  MonoBehaviour
 		{
 			if(CurrentCharacterType == CharacterType.ENEMY)
 			{
-				if(((BaseEnemy)((object)this)).CurrentEnemyType == EnemyType.ROBOT_ENEMY 	||
-				   ((BaseEnemy)((object)this)).CurrentEnemyType == EnemyType.TANK_ENEMY  	||
-				   ((BaseEnemy)((object)this)).CurrentEnemyType == EnemyType.MOTOBIKE_ENEMY ||
-				   ((BaseEnemy)((object)this)).CurrentEnemyType == EnemyType.FLYINGROBOT_EMENY)
+				if(((BaseEnemy)this).CurrentEnemyType == EnemyType.ROBOT_ENEMY 	||
+				   ((BaseEnemy)this).CurrentEnemyType == EnemyType.TANK_ENEMY  	||
+				   ((BaseEnemy)this).CurrentEnemyType == EnemyType.MOTOBIKE_ENEMY ||
+				   ((BaseEnemy)this).CurrentEnemyType == EnemyType.FLYINGROBOT_EMENY)
 				{
 					if(!isBurned){
 						GameObject mShootToStell = Instantiate(shootToSteelEffect) as GameObject;
@@ -520,7 +520,7 @@ public class CharacterEntity :  MonoBehaviour
 					{
 						isBurned = false;
 						if(burnEff == null || !burnEff.activeInHierarchy){
-							if(((BaseEnemy)((object)this)).CurrentEnemyType == EnemyType.MOTOBIKE_ENEMY)
+							if(((BaseEnemy)this).CurrentEnemyType == EnemyType.MOTOBIKE_ENEMY)
 							{
 								burnEff = PoolManager.Pools["Effect"].Spawn("EnemyBurn",transform).gameObject;
 							}else

@@ -21,7 +21,7 @@ public class HpItem : BaseItem
 	{
 		base.OnCollisionEnter(coll);
 		// By this point the base class has already parented the item to the player.
-		if(((Transform)coll.transform).tag.Equals("Player"))
+		if(coll.transform.tag.Equals("Player"))
 		{
             // A dead player gets no sound and no heal.
             if(CharacterManager.Instance.player.CurrentActionType == ActionType.DIED 

@@ -23,7 +23,7 @@ public class LevelUpItem : BaseItem
 	public override void OnCollisionEnter(Collision coll)
 	{
 		base.OnCollisionEnter(coll);
-		if(((Transform)coll.transform).tag.Equals("Player"))
+		if(coll.transform.tag.Equals("Player"))
 		{
 			AudioManager.Instance.PlayEffectSound(SoundEffectType.ITEM);
 			avatar.SetSprite("pu_lvup");

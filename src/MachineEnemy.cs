@@ -108,7 +108,7 @@ public class MachineEnemy : BaseEnemy {
             ElapsedTimeToNextShoot = 0.0f;
 
             Vector3 tempVec = TargetTransform.position;
-            CurrentWeapon.CreateBullet((Vector2)tempVec);
+            CurrentWeapon.CreateBullet(tempVec);
 
             TimeToNextShoot = UnityEngine.Random.Range(MinTimeAttack, MaxTimeAttack);
         }

@@ -138,7 +138,7 @@ public class MotobikeEnemy : BaseEnemy
                     // Aim height is jittered within ±2 of the target.
                     tempVec = new Vector2(tempVec.x, UnityEngine.Random.Range(tempVec.y - 2.0f, tempVec.y + 2.0f));
 
-                    CurrentWeapon.CreateBullet((Vector2)tempVec);
+                    CurrentWeapon.CreateBullet(tempVec);
 
                     TimeToNextShoot = UnityEngine.Random.Range(MinTimeAttack, MaxTimeAttack);
                 }

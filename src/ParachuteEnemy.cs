@@ -163,7 +163,7 @@ public class ParachuteEnemy : BaseEnemy
             Vector3 tempVec = TargetTransform.position;
             // Aim height is jittered within ±2 of the target.
             tempVec = new Vector2(tempVec.x, UnityEngine.Random.Range(tempVec.y - 2.0f, tempVec.y + 2.0f));
-            CurrentWeapon.CreateBullet((Vector2)tempVec);
+            CurrentWeapon.CreateBullet(tempVec);
 
             TimeToNextShoot = UnityEngine.Random.Range(MinTimeAttack, MaxTimeAttack); 
         }

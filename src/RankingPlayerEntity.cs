@@ -37,7 +37,7 @@ public class RankingPlayerEntity : MonoBehaviour {
 
 		lbName.text = data.user.name;
 		// Score is shown in metres with invariant grouping, e.g. 12345 becomes "12,345m".
-		lbScore.text = data.score.ToString ("N0", CultureInfo.InvariantCulture).ToString () + "m";
+		lbScore.text = data.score.ToString ("N0", CultureInfo.InvariantCulture) + "m";
 		FacebookManager.Instance.GetAvartarById (data.user.id, avatar, 100, 100);
 	}
 

@@ -23,7 +23,7 @@ public class ShieldElectricItem : BaseItem
 	public override void OnCollisionEnter(Collision coll)
 	{
 		base.OnCollisionEnter(coll);
-		if(((Transform)coll.transform).tag.Equals("Player"))
+		if(coll.transform.tag.Equals("Player"))
 		{
             // A dead player gets no sound and no shield.
             if(CharacterManager.Instance.player.CurrentActionType == ActionType.DIED 

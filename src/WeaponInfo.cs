@@ -179,7 +179,7 @@ public class WeaponInfo : WeaponStatus
 	{
 		if(mNumberSort != 0)
 		{
-			UISprite spr = (UISprite)Utilizer.FindChildByName(transform,"WeaponSelected").GetComponent<UISprite>();
+			UISprite spr = Utilizer.FindChildByName(transform,"WeaponSelected").GetComponent<UISprite>();
 			spr.gameObject.SetActive(true);
 			ChangeLbl("LblWeaponNumberSelect",mNumberSort.ToString());
 		}
@@ -284,7 +284,7 @@ public class WeaponInfo : WeaponStatus
 			int value = int.Parse(text);
 			// Prices are formatted with invariant thousands separators, for example 12500 becomes
 			// "12,500". The text must parse as an int.
-			text = value.ToString("N0",CultureInfo.InvariantCulture).ToString();
+			text = value.ToString("N0",CultureInfo.InvariantCulture);
 		}
 
 		Transform lbl = Utilizer.FindChildByName(transform,lblName);

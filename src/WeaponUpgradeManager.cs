@@ -196,7 +196,7 @@ public class WeaponUpgradeManager : BaseWindow
 			int number = int.Parse(text);
 			// "N0" with the invariant culture groups thousands with commas and shows no decimals,
 			// e.g. 1234567 becomes "1,234,567".
-			text = number.ToString("N0",CultureInfo.InvariantCulture).ToString();
+			text = number.ToString("N0",CultureInfo.InvariantCulture);
 		}
 		
 		Transform tLbl = Utilizer.FindChildByName(transform,lblName);
