@@ -85,8 +85,7 @@ public class Bow : WeaponBase {
 				bullet.transform.parent = CharacterManager.Instance.transform;
 				bullet.transform.position = new Vector3(Turret.position.x, Turret.position.y, -0.1f);
 				bullet.transform.localScale = new Vector3( 1, 1, 1);
-				BulletBase bm = bullet.GetComponent<BulletBase>();
-				bm.InitData(Attack, Speed, Range, Penetration, Diffusion, transform, posEnd + (i - gap + offset) * Vector2.right * 2);
+				bullet.GetComponent<BulletBase>().InitData(Attack, Speed, Range, Penetration, Diffusion, transform, posEnd + (i - gap + offset) * Vector2.right * 2);
 				bullet.SetActive(true);
 				// Arrow tilt uses absolute velocity, so the angle always lies between 0 and 90
 				// degrees whichever way it flies.

@@ -39,9 +39,8 @@ public class BowBullet : BulletBase
 		vo.z = vo.z * collision.transform.localScale.x;
 		transform.localEulerAngles = vo;
 
-		vo = collision.transform.localScale;
 		// The arrow takes the target's local scale.
-		transform.localScale = vo;
+		transform.localScale = collision.transform.localScale;
 		
 		CharacterEntity target = collision.gameObject.GetComponent<CharacterEntity>();
 		// Targets with no CharacterEntity (floors, walls) pass null, and GetHit then does nothing.

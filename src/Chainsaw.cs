@@ -35,8 +35,7 @@ public class Chainsaw : WeaponBase {
 		bullet.transform.position = new Vector3(Turret.position.x, Turret.position.y, 0f);
 		bullet.transform.localScale = new Vector3( 1, 1, 1);
 		bullet.SetActive(true);
-		BulletBase bm = bullet.GetComponent<BulletBase>();
-		bm.InitData(Attack, Speed, Range, Penetration, Diffusion, transform, (Vector2)Turret.localPosition);
+		bullet.GetComponent<BulletBase>().InitData(Attack, Speed, Range, Penetration, Diffusion, transform, (Vector2)Turret.localPosition);
 		mNumberAttack --;
 		AnimationShot();
 	}

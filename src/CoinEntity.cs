@@ -31,12 +31,10 @@ public class CoinEntity : MonoBehaviour
 			rigidbody.useGravity = false;
 			collider.isTrigger = true;
 			GameManager.Instance.Money += Money;
-			Vector3 tmp = transform.localPosition;
-			
 			// The coin is reparented to the player so it rises above them while they move.
 			transform.parent = collision.transform;
 			
-			tmp = Vector3.zero;
+			Vector3 tmp = Vector3.zero;
 			
 			transform.localPosition = tmp;
 			

@@ -318,9 +318,8 @@ public class DroneEnemy : BaseEnemy
 		yield return new WaitForSeconds(1f);
 		// The spark effect is unparented before the enemy is deleted so it is not removed with it.
 		effect.parent = null;
-        Object objExp = MyPrefabManager.GetCommonPrefabPath("ExplosionBig");
-        GameObject exp = Instantiate(objExp, transform.position, Quaternion.identity) as GameObject;
-		exp.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
+        GameObject explosion = Instantiate(MyPrefabManager.GetCommonPrefabPath("ExplosionBig"), transform.position, Quaternion.identity) as GameObject;
+		explosion.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
 		float distance = Vector3.Distance(transform.position, CharacterManager.Instance.player.transform.position);
         if (burnEff != null)
         {

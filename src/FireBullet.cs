@@ -24,11 +24,9 @@ public class FireBullet : MonoBehaviour
 	/// <param name="character">Character.</param>
 	private void GetHit(CharacterEntity character)
 	{
-		float attack = 0;
-
 		// Damage per second scaled by frame time, so the total dealt depends on how long the
 		// target stays inside the fire, not on the frame rate.
-		attack = (damage / 2 - character.Defence / 4) 
+		float attack = (damage / 2 - character.Defence / 4) 
 			* Time.deltaTime * 2;
 
 		if(attack < 0)

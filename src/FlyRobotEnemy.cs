@@ -274,8 +274,7 @@ public class FlyRobotEnemy : BaseEnemy
 		Transform effect = PoolManager.Pools["Effect"].Spawn("ElectricPlayer");
 		effect.position = transform.position + Vector3.up * 1.3f;
 		yield return new WaitForSeconds(1f);
-        Object obj = MyPrefabManager.GetCommonPrefabPath("ExplosionBig");
-        Object.Instantiate(obj, transform.position, Quaternion.identity);
+        Object.Instantiate(MyPrefabManager.GetCommonPrefabPath("ExplosionBig"), transform.position, Quaternion.identity);
 		float distance = Vector3.Distance(transform.position, CharacterManager.Instance.player.transform.position);
         // Only the player within 10 units takes blast damage.
         if (distance < 10)

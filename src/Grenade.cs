@@ -54,8 +54,7 @@ public class Grenade : WeaponBase {
 		bullet.transform.position = new Vector3(transform.position.x, transform.position.y, -0.1f);
 		bullet.transform.localScale = new Vector3( 1, 1, 1);
 		bullet.SetActive(true);
-		BulletBase bm = bullet.GetComponent<BulletBase>();
-		bm.InitData(Attack, Speed, Range, Penetration, Diffusion, transform, mPosTarget);
+		bullet.GetComponent<BulletBase>().InitData(Attack, Speed, Range, Penetration, Diffusion, transform, mPosTarget);
 		Invoke ("AnimationShot", TimeToNextAttack);
 	}
 	

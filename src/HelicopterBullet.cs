@@ -27,14 +27,13 @@ public class HelicopterBullet : MonoBehaviour {
 	/// <param name="character">character.</param>
 	private void GetHit(CharacterEntity character)
 	{
-		float tmpDamage = 0;
 		// Example: damage 40 against defence 20 gives (20 - 5) × 0.02 × 2 = 0.6 per step at the
 		// default 0.02 fixed step.
-		tmpDamage = (damage/2 - character.Defence/4)*Time.fixedDeltaTime*2;
-		if(tmpDamage < 0)
-			tmpDamage = 0;
+		float attack = (damage/2 - character.Defence/4)*Time.fixedDeltaTime*2;
+		if(attack < 0)
+			attack = 0;
 		
-		character.GetShootAtContact(tmpDamage, character.transform.localPosition);
+		character.GetShootAtContact(attack, character.transform.localPosition);
 	}
 	
 	public void PlaySound()

@@ -68,9 +68,7 @@ public class Katana : WeaponBase {
 		bullet.transform.position = new Vector3(Turret.position.x, Turret.position.y, 0f);
 		bullet.transform.localScale = new Vector3( 1, 1, 1);
 		bullet.SetActive(true);
-		BulletBase bm = bullet.GetComponent<BulletBase>();
-		
-		bm.InitData(Attack, Speed, Range, Penetration, Diffusion, transform, (Vector2)Turret.localPosition);
+		bullet.GetComponent<BulletBase>().InitData(Attack, Speed, Range, Penetration, Diffusion, transform, (Vector2)Turret.localPosition);
 		// Wraps after the fourth slash: 0,1,2,3,0.
 		combo++;
 		if(combo >= COMBO_MAX) {

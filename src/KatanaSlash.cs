@@ -16,8 +16,7 @@ public class KatanaSlash : MonoBehaviour
             // with a reverse x component and keeps its speed.
             int rotAngleZ = Random.Range(90, 270);
 
-            int test = Random.Range(0, 1000);
-            if (test > 500)
+            if (Random.Range(0, 1000) > 500)
             {
                 rotAngleZ = -rotAngleZ;
             }

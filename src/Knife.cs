@@ -37,10 +37,8 @@ public class Knife : WeaponBase {
 		bullet.transform.position = new Vector3(Turret.position.x, Turret.position.y, 0f);
 		bullet.transform.localScale = new Vector3( 1, 1, 1);
 		bullet.SetActive(true);
-		BulletBase bm = bullet.GetComponent<BulletBase>();
-		
 		// The hit object is given the turret's local position rather than the touch point.
-		bm.InitData(Attack, Speed, Range, Penetration, Diffusion, transform, (Vector2)Turret.localPosition);
+		bullet.GetComponent<BulletBase>().InitData(Attack, Speed, Range, Penetration, Diffusion, transform, (Vector2)Turret.localPosition);
 	}
 
 	public override void UpdateEulerAngles (Vector3 targetPosPixel)

@@ -56,8 +56,7 @@ public class LevelUpItem : BaseItem
 		if(totalActive.Count > 0)
 		{
 			int weaponLUIndex = Random.Range(0, totalActive.Count);
-			int weaponTypeSelected = (int)totalActive[weaponLUIndex];
-			WeaponType weaponType = (WeaponType)weaponTypeSelected;
+			WeaponType weaponType = (WeaponType)(int)totalActive[weaponLUIndex];
 			int newLevel = SaveManager.MyProfile.GetLevel(weaponType) + 1;
 			SaveManager.MyProfile.SetLevel(newLevel, weaponType);
 			int index = (int)totalActiveNonMax[weaponLUIndex];

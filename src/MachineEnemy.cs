@@ -107,8 +107,7 @@ public class MachineEnemy : BaseEnemy {
         {
             ElapsedTimeToNextShoot = 0.0f;
 
-            Vector3 tempVec = TargetTransform.position;
-            CurrentWeapon.CreateBullet(tempVec);
+            CurrentWeapon.CreateBullet(TargetTransform.position);
 
             TimeToNextShoot = UnityEngine.Random.Range(MinTimeAttack, MaxTimeAttack);
         }

@@ -102,7 +102,6 @@ public class OilEntity : CharacterEntity
             // DIED is set after Fire so the guard above stops further explosions, and the layer
             // switch keeps bullets and collisions from treating the wreck as a target.
             CurrentActionType = ActionType.DIED;
-            string layerName = LayerMask.LayerToName(gameObject.layer);
             gameObject.layer = CharacterManager.Instance.player.gameObject.layer;
             Invoke("RemoveFence", 1.5f);
         }
@@ -118,14 +117,13 @@ public class OilEntity : CharacterEntity
     {
         isFire = true;
         float scale = 1f;
-        float raidus = radiusFire;
         GameObject explode = Instantiate(mExplode) as GameObject;
         explode.transform.parent = CharacterManager.Instance.transform;
         explode.transform.position = new Vector3(transform.position.x, transform.position.y, -0.1f);
         explode.transform.localScale = new Vector3(scale, scale, 1);
         explode.SetActive(true);
 
-        Collider[] hitColliders = Physics.OverlapSphere(transform.position, raidus);
+        Collider[] hitColliders = Physics.OverlapSphere(transform.position, radiusFire);
         for (var i = 0; i < hitColliders.Length; i++)
         {
             // Colliders without a CharacterEntity give null, which GetHit ignores.

@@ -301,8 +301,7 @@ public class PlayerEntity_Scripts : CharacterEntity {
 		if (CurrentActionType == ActionType.DIED) {
 						return;
 				}
-		Vector2 vector2;
-		vector2 = new Vector2 ();
+		Vector2 vector2 = new Vector2 ();
 		
 		// Aims at the last finished touch; with no finished touch the aim point stays at the
 		// screen origin.

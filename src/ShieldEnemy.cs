@@ -343,8 +343,7 @@ public class ShieldEnemy : BaseEnemy {
 		GameObject newObj;
 
 		// The int overload excludes the upper bound, so only 0, 1 or 2 occur.
-		int randomInt = Random.Range(0, 3);
-		switch (randomInt) {
+		switch (Random.Range(0, 3)) {
 			case 0:
 				newObj 								= (GameObject)Instantiate(MyPrefabManager.GetObjectPrefabPath("Weapon/Pistol"));
 				CurrentWeapon 						= newObj.GetComponent<WeaponBase>();

@@ -58,8 +58,7 @@ public class TankRocket : WeaponBase
 		obj.transform.position = new Vector3(Turret.position.x,Turret.position.y,-0.1f);
 		obj.transform.localScale = new Vector3(1,1,1);
 		
-		BulletBase bp = obj.GetComponent<BulletBase>();
-		bp.InitData(Attack, Speed, Range, Penetration, Diffusion, transform,posEnd);
+		obj.GetComponent<BulletBase>().InitData(Attack, Speed, Range, Penetration, Diffusion, transform,posEnd);
 		obj.SetActive(true);
 	}
 	
