@@ -23,7 +23,7 @@ public class BaseEnemy : CharacterEntity {
 	}
 
 	private TweenAlphaTk2d tweenAlphaBody;
-	private GameObject iconCoin;
+	private GameObject coinPrefab;
 	private float lastDistanceToTarget;
 	private RaycastHit[] hitInfoDown;
 	private RaycastHit[] hitInfoUp;
@@ -208,8 +208,8 @@ public class BaseEnemy : CharacterEntity {
 			tweenAlphaBody = GetComponent<TweenAlphaTk2d> ();
 		}
 
-		if (iconCoin == null) {
-			iconCoin = MyPrefabManager.GetCommonPrefabPath ("Coin") as GameObject;
+		if (coinPrefab == null) {
+			coinPrefab = MyPrefabManager.GetCommonPrefabPath ("Coin") as GameObject;
 		}
 
 		hpBar.gameObject.SetActive (false);
@@ -251,18 +251,18 @@ public class BaseEnemy : CharacterEntity {
 	{
 		base.DoUpdate ();
 		if (!CurrentActionType.Equals (ActionType.DIED) && !CurrentActionType.Equals (ActionType.FREEZE)) {
-			Vector3 temp = GameManager.Instance.gameCamera.WorldToScreenPoint (MyTransform.position);
+			Vector3 screenPos = GameManager.Instance.gameCamera.WorldToScreenPoint (MyTransform.position);
 			
 			// On screen it resets the hold distance and attacks; off the left edge it closes in
 			// 0.1 per update, down to 10.
-			if (temp.x > 0 && temp.x < Screen.width) {
+			if (screenPos.x > 0 && screenPos.x < Screen.width) {
 				if (disToTarget != lastDistanceToTarget) {
 					disToTarget = lastDistanceToTarget;
 				}
 				
 				Attack ();
 			} else {   
-				if (temp.x <= 0 && DistanceToTarget > 10) {
+				if (screenPos.x <= 0 && DistanceToTarget > 10) {
 					DistanceToTarget -= 0.1f;
 				}
 			}
@@ -436,7 +436,7 @@ public class BaseEnemy : CharacterEntity {
 
 	void CreateCoin (int money)
 	{
-		GameObject xu = Instantiate (iconCoin) as GameObject;
+		GameObject xu = Instantiate (coinPrefab) as GameObject;
 		xu.transform.position = MyTransform.position;
 		
 		xu.GetComponent<CoinEntity> ().Money = money;

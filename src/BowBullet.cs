@@ -5,7 +5,7 @@ public class BowBullet : BulletBase
 	/// <summary>
 	/// The character which is hit
 	/// </summary>
-	private CharacterEntity player;
+	private CharacterEntity hitCharacter;
 	public override void BulletFly (Vector3 mPosTarget)
 	{
 		// The arrow uses the bow-specific ballistic velocity and falls under gravity until it hits
@@ -31,13 +31,13 @@ public class BowBullet : BulletBase
 
 		GetComponent<BoxCollider>().enabled = false;
 
-		Vector3 vo = transform.localEulerAngles;
+		Vector3 angles = transform.localEulerAngles;
 		// The rotation is cleared before re-parenting, then the saved z angle is applied again,
 		// flipped by the target's x scale so the arrow follows a mirrored target.
 		transform.localEulerAngles = Vector3.zero;
 		transform.parent = collision.transform;
-		vo.z = vo.z * collision.transform.localScale.x;
-		transform.localEulerAngles = vo;
+		angles.z = angles.z * collision.transform.localScale.x;
+		transform.localEulerAngles = angles;
 
 		// The arrow takes the target's local scale.
 		transform.localScale = collision.transform.localScale;
@@ -54,7 +54,7 @@ public class BowBullet : BulletBase
 	/// <param name="isBody">If set to <c>true</c> is body.</param>
 	public override void GetHit (CharacterEntity character, bool isBody)
 	{
-		player = character;
+		hitCharacter = character;
 		
 		if(character != null)
 		{
@@ -114,10 +114,10 @@ public class BowBullet : BulletBase
 	
 	void RecoverySpeed()
 	{
-		// player is only set once GetHit has run, so this does nothing before a hit.
-		if(player != null)
+		// hitCharacter is only set once GetHit has run, so this does nothing before a hit.
+		if(hitCharacter != null)
 		{
-			player.RecoverySpeed();
+			hitCharacter.RecoverySpeed();
 			DeleteBow();
 		}
 	}

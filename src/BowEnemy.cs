@@ -34,8 +34,8 @@ public class BowEnemy : BaseEnemy
 		transform.localPosition = new Vector3 (GameManager.Instance.gameCamera.transform.localPosition.x + 85, GameManager.Instance.gameCamera.transform.localPosition.y + 10, transform.localPosition.z);
 		// inputs[0] must be a boxed int; any other type throws an InvalidCastException on the
 		// unbox.
-		int arg1 = (int)inputs [0];
-		Level = AppearanceEnemy.GetEnemyLevelByDistance (arg1);
+		int distance = (int)inputs [0];
+		Level = AppearanceEnemy.GetEnemyLevelByDistance (distance);
 		IsInited = true;
 	}
 	
@@ -98,10 +98,10 @@ public class BowEnemy : BaseEnemy
 			return;
 		if (ElapsedTimeToNextShoot > TimeToNextShoot) {
 			ElapsedTimeToNextShoot = 0;
-			Vector3 v = TargetTransform.position;
+			Vector3 playerPos = TargetTransform.position;
 			// Aim point is jittered up to 2 units above or below the target so shots spread.
-			v = new Vector2 (v.x, Random.Range (v.y - 2f, v.y + 2f));
-			CurrentWeapon.CreateBullet (v);
+			playerPos = new Vector2 (playerPos.x, Random.Range (playerPos.y - 2f, playerPos.y + 2f));
+			CurrentWeapon.CreateBullet (playerPos);
 			TimeToNextShoot = Random.Range (MinTimeAttack, MaxTimeAttack);
 		} else {
 			// The timer only advances on frames that do not fire and only while the target is in
@@ -209,12 +209,12 @@ public class BowEnemy : BaseEnemy
 	{
 		// The bow is created only once; later calls keep the existing weapon.
 		if (CurrentWeapon == null) {
-			Transform sub = Utilizer.FindChildByName(MyTransform, "Weapon");
+			Transform weaponParent = Utilizer.FindChildByName(MyTransform, "Weapon");
 			
-			GameObject resource = Instantiate( MyPrefabManager.GetObjectPrefabPath("Weapon/Bow") ) as GameObject;
-			CurrentWeapon = resource.GetComponent<WeaponBase>();
-			resource.transform.parent = sub;
-			resource.transform.localPosition = Vector3.zero;
+			GameObject bow = Instantiate( MyPrefabManager.GetObjectPrefabPath("Weapon/Bow") ) as GameObject;
+			CurrentWeapon = bow.GetComponent<WeaponBase>();
+			bow.transform.parent = weaponParent;
+			bow.transform.localPosition = Vector3.zero;
 			CurrentWeapon.Init(this, WeaponType.BOW);
 		}
 	}

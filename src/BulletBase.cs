@@ -397,9 +397,9 @@ public class BulletBase : MonoBehaviour
 			{// Layermax : PlayerNotice,Player,Enemy
 				if(mPenetration)
 				{
-					RaycastHit[] hitss = Physics.RaycastAll(previousPosition - movementThisStep,movementThisStep,
+					RaycastHit[] allHits = Physics.RaycastAll(previousPosition - movementThisStep,movementThisStep,
 					                                        movementMagnitude * 2,layerMask.value);
-					foreach(RaycastHit hit in hitss)
+					foreach(RaycastHit hit in allHits)
 					{
 						// A bullet removed by an earlier hit of this step hits nothing more.
 						if(!mStart)
@@ -439,9 +439,9 @@ public class BulletBase : MonoBehaviour
 				}
 				else 
 				{
-					RaycastHit[] hitss = Physics.RaycastAll(previousPosition - movementThisStep,movementThisStep,
+					RaycastHit[] allHits = Physics.RaycastAll(previousPosition - movementThisStep,movementThisStep,
 					                                        movementMagnitude * 2,layerMask.value);
-					foreach(RaycastHit hit in hitss)
+					foreach(RaycastHit hit in allHits)
 					{
 						if(!mStart)
 							break;
@@ -500,9 +500,9 @@ public class BulletBase : MonoBehaviour
 	/// </summary>
 	public void ShowBulletDust()
 	{
-		GameObject headShot = (Instantiate(BulletDust)) as GameObject;
-		headShot.transform.localPosition = transform.localPosition;
-		headShot.SetActive(true);
+		GameObject dust = (Instantiate(BulletDust)) as GameObject;
+		dust.transform.localPosition = transform.localPosition;
+		dust.SetActive(true);
 	}
 
 	/// <summary>

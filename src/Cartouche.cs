@@ -9,7 +9,7 @@ public class Cartouche : MonoBehaviour {
 	float tiltAroundZ;
 	bool finishInit;
 	float gravity;
-	float eulerAngles;
+	float spinStep;
 	bool isFalling;
 	float rangeMove;
 	bool isMoveToLeft;
@@ -19,10 +19,10 @@ public class Cartouche : MonoBehaviour {
 		isMoveToLeft = moveToLeft;
 		rangeMove = Random.Range(10f, 15f);
 		if(UnityEngine.Random.Range(0,2) == 1){
-			eulerAngles = -10;
+			spinStep = -10;
 		}else
 		{
-			eulerAngles = 10;
+			spinStep = 10;
 		}
 		isFalling = false;
 		finishInit = true;
@@ -33,7 +33,7 @@ public class Cartouche : MonoBehaviour {
 		if(finishInit)
 		{
 			// Spins 10 degrees per physics step, clockwise or anticlockwise chosen at random.
-			tiltAroundZ +=eulerAngles;
+			tiltAroundZ +=spinStep;
 			transform.rotation = Quaternion.Euler(0, 0, tiltAroundZ);
 			if(!isFalling)
 			{

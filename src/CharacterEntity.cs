@@ -510,11 +510,11 @@ public class CharacterEntity :  MonoBehaviour
 				   ((BaseEnemy)this).CurrentEnemyType == EnemyType.FLYINGROBOT_EMENY)
 				{
 					if(!isBurned){
-						GameObject mShootToStell = Instantiate(shootToSteelEffect) as GameObject;
-						mShootToStell.transform.parent = transform;
-						mShootToStell.transform.position = new Vector2(contactPoint.x,contactPoint.y);
-						mShootToStell.SetActive(true);
-						mShootToStell.GetComponent<ParticleSystem>().Play();
+						GameObject steelHitEffect = Instantiate(shootToSteelEffect) as GameObject;
+						steelHitEffect.transform.parent = transform;
+						steelHitEffect.transform.position = new Vector2(contactPoint.x,contactPoint.y);
+						steelHitEffect.SetActive(true);
+						steelHitEffect.GetComponent<ParticleSystem>().Play();
 						AudioManager.Instance.PlayRicochetSound(RicochetType.BULLET);
 					}else
 					{

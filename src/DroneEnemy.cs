@@ -158,19 +158,19 @@ public class DroneEnemy : BaseEnemy
 	}
 	
 	/// <summary>
-	/// Angle from v to v1 in degrees, 0 to 360 counterclockwise: straight right gives 0 and
-	/// straight up gives 90.
+	/// Angle from <paramref name="from"/> to <paramref name="to"/> in degrees, 0 to 360 counterclockwise:
+	/// straight right gives 0 and straight up gives 90.
 	/// </summary>
-	public static float GetDegree (Vector3 v, Vector3 v1)
+	public static float GetDegree (Vector3 from, Vector3 to)
 	{
-		Vector3 direction = v1-v;
+		Vector3 direction = to-from;
 		Vector2 hitVect = new Vector2(direction.x, direction.y);
 		
-		float cos = Mathf.Atan2(-hitVect.y, hitVect.x);
+		float angle = Mathf.Atan2(-hitVect.y, hitVect.x);
 		// Atan2 returns -PI to PI; this moves it into 0 to 2PI before the flip.
-		if (cos < 0) cos += 2*Mathf.PI;
+		if (angle < 0) angle += 2*Mathf.PI;
 		
-		return (360 - cos*Mathf.Rad2Deg);
+		return (360 - angle*Mathf.Rad2Deg);
 	}
 
 	public override void GetShootAtContact (float damage, Vector3 contactPoint)
@@ -226,12 +226,12 @@ public class DroneEnemy : BaseEnemy
         objBullet.transform.position = new Vector3(bulletPoint.position.x, bulletPoint.position.y, -0.1f);
         objBullet.transform.localScale = new Vector3(1, 1, 1);
         objBullet.SetActive(true);
-        BulletBase b = objBullet.GetComponent<BulletBase>();
+        BulletBase bullet = objBullet.GetComponent<BulletBase>();
         // The InitData array is read by position inside BulletBase; keep the order and types when
         // editing.
-        b.InitData(new object[] { 300, 5f, 0f, true, Diffusion, bulletPoint, new Vector2(bulletPointEnd.position.x, bulletPointEnd.position.y) });
+        bullet.InitData(new object[] { 300, 5f, 0f, true, Diffusion, bulletPoint, new Vector2(bulletPointEnd.position.x, bulletPointEnd.position.y) });
         AudioManager.Instance.PlayWeaponAttackSound(WeaponType.DRONE_SHOT);
-        if (b != null) BulletManager.Instance.AddBulletList(b);
+        if (bullet != null) BulletManager.Instance.AddBulletList(bullet);
 	}
 	
 	public override void MoveByAI()

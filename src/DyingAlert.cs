@@ -59,10 +59,10 @@ public class DyingAlert : MonoBehaviour {
 		}
 	}
 
-	public void PauseTween(bool yes)
+	public void PauseTween(bool enable)
 	{
 		if (isActive){
-			tween.enabled = yes;
+			tween.enabled = enable;
 		}
 	}
 

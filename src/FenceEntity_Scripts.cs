@@ -9,7 +9,7 @@ public class FenceEntity_Scripts : BaseEnemy {
 	
 	Collider[] hitColliders;
 	private float radius = 10f;
-	System.Collections.ArrayList character;
+	System.Collections.ArrayList stoppedCharacters;
 	CharacterEntity characterEntity;
 	public Transform posTrigger;
 	int orgLayer;
@@ -37,7 +37,7 @@ public class FenceEntity_Scripts : BaseEnemy {
 		CurrentAnimator.StopAndResetFrame();
 		GetComponent<tk2dSprite>().color = Color.white;
 		rigidbody.isKinematic = false;
-		character = new System.Collections.ArrayList();
+		stoppedCharacters = new System.Collections.ArrayList();
 		// Init runs on every enable and adds the fence again; RemoveFence takes it off the list
 		// when the fence breaks.
 		MapManager.Instance.ListObstructions.Add(MyTransform);
@@ -88,7 +88,7 @@ public class FenceEntity_Scripts : BaseEnemy {
 		}else if(LayerMask.LayerToName(collision.gameObject.layer).Equals("Player"))
 		{
 		   characterEntity = collision.gameObject.GetComponent<CharacterEntity>();
-		   character.Add(characterEntity);
+		   stoppedCharacters.Add(characterEntity);
 		   // Each player character that touches the fence is held until the fence is removed.
 		   if(characterEntity != null)
 		      characterEntity.ForceStop = true;
@@ -110,9 +110,9 @@ public class FenceEntity_Scripts : BaseEnemy {
 	void RemoveFence()
 	{
 		
-		for(int i = 0; i < character.Count; i ++){
-			if((CharacterEntity)character[i] != null){
-				((CharacterEntity)character[i]).ForceStop = false;
+		for(int i = 0; i < stoppedCharacters.Count; i ++){
+			if((CharacterEntity)stoppedCharacters[i] != null){
+				((CharacterEntity)stoppedCharacters[i]).ForceStop = false;
 			}
 		}
 		// Projectiles stuck in the fence are cleared before it is disabled; disabling would also

@@ -4,7 +4,7 @@ public class FireGun : WeaponBase {
 
 	public GameObject fireEffect;
 	public FireBullet fireScript;
-	private int touchIndex;
+	private int touchFingerId;
 	private bool isPress;
 	public Transform fuelTank;
 	private float timeBullet = 1f;
@@ -111,7 +111,7 @@ public class FireGun : WeaponBase {
 								isPress = true;
 								// Remembers the finger so only that touch steers and stops the
 								// flame.
-								touchIndex = touch.fingerId;
+								touchFingerId = touch.fingerId;
 								fireEffect.particleSystem.Play();
 								fireScript.gameObject.SetActive(true);
 								fireEffect.transform.localScale = new Vector3(1f , 1f , 1f);
@@ -130,7 +130,7 @@ public class FireGun : WeaponBase {
 		{
 			foreach (Touch touch in Input.touches)
 			{
-				if(touch.fingerId == touchIndex)
+				if(touch.fingerId == touchFingerId)
 				{
 					if(touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
 					{

@@ -143,15 +143,15 @@ public class FlyRobotEnemy : BaseEnemy
 	/// <summary>
 	/// Same angle math as DroneEnemy.GetDegree.
 	/// </summary>
-	public static float GetDegree (Vector3 v, Vector3 v1)
+	public static float GetDegree (Vector3 from, Vector3 to)
 	{
-		Vector3 direction = v1-v;
+		Vector3 direction = to-from;
 		Vector2 hitVect = new Vector2(direction.x, direction.y);
 		
-		float cos = Mathf.Atan2(-hitVect.y, hitVect.x);
-		if (cos < 0) cos += 2*Mathf.PI;
+		float angle = Mathf.Atan2(-hitVect.y, hitVect.x);
+		if (angle < 0) angle += 2*Mathf.PI;
 		
-		return (360 - cos*Mathf.Rad2Deg);
+		return (360 - angle*Mathf.Rad2Deg);
 	}
 
 	public override void GetShootAtContact (float damage, Vector3 contactPoint)
@@ -213,11 +213,11 @@ public class FlyRobotEnemy : BaseEnemy
 			// The int Range gives -19 to 18; an offset of 0 is left as is, directly at the
 			// target's x.
 			targetX = Random.Range(-19, 19) + TargetTransform.position.x;
-			float f = targetX - TargetTransform.position.x;
+			float offset = targetX - TargetTransform.position.x;
 			// Offsets closer than 10 snap to 7 units on the same side.
-			if (f < 0 && f > -10) {
+			if (offset < 0 && offset > -10) {
 				targetX = TargetTransform.position.x - 7f;
-			} else if (f > 0 && f < 10) {
+			} else if (offset > 0 && offset < 10) {
 				targetX = TargetTransform.position.x + 7f;
 			}
 		}

@@ -272,10 +272,10 @@ public class HUDManager : MonoBehaviour
         TxtKillNumber.text = KillNumber.ToString();
     }
 
-	public void ChangeWeapon(string weaponName) 
+	public void ChangeWeapon(string slot) 
 	{
         IsButton = true;
-		int gunID = int.Parse(weaponName);
+		int gunID = int.Parse(slot);
 		// Tapping the active weapon starts a manual reload instead of switching.
 		if(gunID == mCurrentWeapon) 
 		{ 

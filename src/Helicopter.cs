@@ -30,11 +30,11 @@ public class Helicopter : WeaponBase {
 	{
 		// One helicopter is created per weapon and then reused by reactivating it.
 		if(helicopter == null) {
-			GameObject bullet = Instantiate(MyPrefabManager.GetObjectPrefabPath("Weapon/HelicopterObject")) as GameObject;
+			GameObject helicopterObject = Instantiate(MyPrefabManager.GetObjectPrefabPath("Weapon/HelicopterObject")) as GameObject;
 			// Parented to the main camera so it stays on screen as the view moves.
-			bullet.transform.parent = Camera.main.transform;
-			bullet.transform.localPosition = new Vector3(0f , 11f , 0f);
-			helicopter = bullet.transform.GetChild(0).GetComponent<HelicopterBullet>();
+			helicopterObject.transform.parent = Camera.main.transform;
+			helicopterObject.transform.localPosition = new Vector3(0f , 11f , 0f);
+			helicopter = helicopterObject.transform.GetChild(0).GetComponent<HelicopterBullet>();
 			helicopter.SetDamage(Attack);
 		}
 		else {

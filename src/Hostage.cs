@@ -213,16 +213,16 @@ public class Hostage : CharacterEntity
         // Every entry must be a Hostage for the cast to work.
         if(CharacterManager.Instance.ListHostage.size == 10)
         {
-            CharacterEntity longestRunDistanceHostage = CharacterManager.Instance.ListHostage[0];
+            CharacterEntity weakestHostage = CharacterManager.Instance.ListHostage[0];
             foreach(CharacterEntity hostage in CharacterManager.Instance.ListHostage)
             {
-                if(hostage.CurrentHp < longestRunDistanceHostage.CurrentHp)
+                if(hostage.CurrentHp < weakestHostage.CurrentHp)
                 {
-                    longestRunDistanceHostage = hostage;
+                    weakestHostage = hostage;
                 }
             }
 
-            (longestRunDistanceHostage as Hostage).ForceGoHome();
+            (weakestHostage as Hostage).ForceGoHome();
         }
         
         isFreedom = true;

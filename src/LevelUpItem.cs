@@ -35,31 +35,31 @@ public class LevelUpItem : BaseItem
 	{
 		StartCoroutine(GetItemEffect());
 		int[] listActivedWeapon = SaveManager.MyProfile.ListActiveWeapon;
-        ArrayList totalActive = new ArrayList();
-		ArrayList totalActiveNonMax = new ArrayList();
+        ArrayList upgradableTypes = new ArrayList();
+		ArrayList upgradableSlots = new ArrayList();
 		for(int i = 0; i < listActivedWeapon.Length; i ++)
 		{
 			// A slot value of -1 marks an empty slot.
 			if(listActivedWeapon[i] > -1)
 			{
-				// totalActive holds weapon types and totalActiveNonMax holds slot indices. They
+				// upgradableTypes holds weapon types and upgradableSlots holds slot indices. They
 				// are kept parallel so one random index picks both.
 				if(SaveManager.MyProfile.GetLevel((WeaponType)listActivedWeapon[i]) < WeaponDataTemp.LevelMax)
 				{
-					totalActive.Add(listActivedWeapon[i]);
-					totalActiveNonMax.Add(i);
+					upgradableTypes.Add(listActivedWeapon[i]);
+					upgradableSlots.Add(i);
 				}
 			}
 		}
 
 		// If every equipped weapon is maxed or the slots are empty, nothing levels up.
-		if(totalActive.Count > 0)
+		if(upgradableTypes.Count > 0)
 		{
-			int weaponLUIndex = Random.Range(0, totalActive.Count);
-			WeaponType weaponType = (WeaponType)(int)totalActive[weaponLUIndex];
+			int weaponLUIndex = Random.Range(0, upgradableTypes.Count);
+			WeaponType weaponType = (WeaponType)(int)upgradableTypes[weaponLUIndex];
 			int newLevel = SaveManager.MyProfile.GetLevel(weaponType) + 1;
 			SaveManager.MyProfile.SetLevel(newLevel, weaponType);
-			int index = (int)totalActiveNonMax[weaponLUIndex];
+			int index = (int)upgradableSlots[weaponLUIndex];
 			// The slot index must also index player.WeaponList.
 			WeaponBase weapon = (WeaponBase)CharacterManager.Instance.player.WeaponList[index];
 			// Weapon data is reloaded so the new level takes effect immediately.

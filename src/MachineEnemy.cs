@@ -30,8 +30,8 @@ public class MachineEnemy : BaseEnemy {
 
         // inputs[0] must be a boxed int. Any other boxed type makes this unboxing cast throw, and
         // an empty array throws here too.
-        int distanceToTarget = (int)inputs[0];
-        Level = AppearanceEnemy.GetEnemyLevelByDistance(distanceToTarget);
+        int distancePlayerCanRun = (int)inputs[0];
+        Level = AppearanceEnemy.GetEnemyLevelByDistance(distancePlayerCanRun);
 
         IsInited = true;
     }
@@ -214,10 +214,10 @@ public class MachineEnemy : BaseEnemy {
         // The weapon is created only once, so a reused enemy keeps its existing gun.
         if (CurrentWeapon == null)
         {
-            Transform temp = Utilizer.FindChildByName(MyTransform, "Weapon");
+            Transform weaponParent = Utilizer.FindChildByName(MyTransform, "Weapon");
             GameObject go = Instantiate(MyPrefabManager.GetObjectPrefabPath("Weapon/MachineGun")) as GameObject;
             CurrentWeapon = go.GetComponent<WeaponBase>();
-            go.transform.parent = temp;
+            go.transform.parent = weaponParent;
             go.transform.localPosition = Vector3.zero;
             CurrentWeapon.Init(this, WeaponType.MACHINEGUN);   
         }

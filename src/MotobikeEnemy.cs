@@ -37,8 +37,8 @@ public class MotobikeEnemy : BaseEnemy
 
         transform.localPosition = new Vector3(GameManager.Instance.gameCamera.transform.localPosition.x + 75.0f, GameManager.Instance.gameCamera.transform.localPosition.y + 10.0f, transform.localPosition.z);
 
-        int distanceToTarget = (int)inputs[0];
-        Level = AppearanceEnemy.GetEnemyLevelByDistance(distanceToTarget);
+        int distancePlayerCanRun = (int)inputs[0];
+        Level = AppearanceEnemy.GetEnemyLevelByDistance(distancePlayerCanRun);
 
         rightToLeftDirection = true;
         MyRigidbody.centerOfMass = centerOfMass.localPosition;
@@ -80,8 +80,8 @@ public class MotobikeEnemy : BaseEnemy
         }
 
         // Engine sound plays only while the bike is horizontally on screen.
-        Vector3 tempPos = GameManager.Instance.gameCamera.WorldToScreenPoint(MyTransform.position);
-        if (tempPos.x > 0 && tempPos.x < Screen.width)
+        Vector3 screenPos = GameManager.Instance.gameCamera.WorldToScreenPoint(MyTransform.position);
+        if (screenPos.x > 0 && screenPos.x < Screen.width)
         {
             AudioManager.Instance.PlayActionSound(CharacterType.ENEMY, EnemyType.MOTOBIKE_ENEMY, CurrentActionType);
         }
@@ -134,11 +134,11 @@ public class MotobikeEnemy : BaseEnemy
                 {
                     ElapsedTimeToNextShoot = 0.0f;
 
-                    Vector3 tempVec = TargetTransform.position;
+                    Vector3 playerPos = TargetTransform.position;
                     // Aim height is jittered within ±2 of the target.
-                    tempVec = new Vector2(tempVec.x, UnityEngine.Random.Range(tempVec.y - 2.0f, tempVec.y + 2.0f));
+                    playerPos = new Vector2(playerPos.x, UnityEngine.Random.Range(playerPos.y - 2.0f, playerPos.y + 2.0f));
 
-                    CurrentWeapon.CreateBullet(tempVec);
+                    CurrentWeapon.CreateBullet(playerPos);
 
                     TimeToNextShoot = UnityEngine.Random.Range(MinTimeAttack, MaxTimeAttack);
                 }

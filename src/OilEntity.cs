@@ -13,7 +13,7 @@ public class OilEntity : CharacterEntity
     private tk2dClippedSprite HpBarContent;
     private float attack;
     private Collider[] hitColliders;
-    private ArrayList character;
+    private ArrayList stoppedCharacters;
     private CharacterEntity characterEntity;
     private tk2dSprite CurrentSprite;
     private bool isFire;
@@ -61,7 +61,7 @@ public class OilEntity : CharacterEntity
         rigidbody.drag = 20f;
         HpBarContent.transform.parent.gameObject.SetActive(false);
         rigidbody.isKinematic = false;
-        character = new ArrayList();
+        stoppedCharacters = new ArrayList();
         mExplode = MyPrefabManager.GetCommonPrefabPath("ExplosionBig") as GameObject;
         rigidbody.centerOfMass = centerOfMass.localPosition;
         // Must be paired with the Remove in RemoveFence, or enemies keep stopping at a barrel that
@@ -127,8 +127,8 @@ public class OilEntity : CharacterEntity
         for (var i = 0; i < hitColliders.Length; i++)
         {
             // Colliders without a CharacterEntity give null, which GetHit ignores.
-            CharacterEntity hitCollider = hitColliders[i].gameObject.GetComponent<CharacterEntity>();
-            GetHit(hitCollider, true);
+            CharacterEntity hitCharacter = hitColliders[i].gameObject.GetComponent<CharacterEntity>();
+            GetHit(hitCharacter, true);
 
             if (hitColliders[i].rigidbody && hitColliders[i].gameObject.name.Equals(gameObject.name))
             {
@@ -197,7 +197,7 @@ public class OilEntity : CharacterEntity
             {
                 // Colliding players are held with ForceStop until RemoveFence releases them.
                 characterEntity = collision.gameObject.GetComponent<CharacterEntity>();
-                character.Add(characterEntity);
+                stoppedCharacters.Add(characterEntity);
                 if (characterEntity != null)
                     characterEntity.ForceStop = true;
             }
@@ -218,12 +218,12 @@ public class OilEntity : CharacterEntity
     void RemoveFence()
     {
 
-        for (int i = 0; i < character.Count; i++)
+        for (int i = 0; i < stoppedCharacters.Count; i++)
         {
             // Entries can be null if the colliding object had no CharacterEntity.
-            if ((CharacterEntity)character[i] != null)
+            if ((CharacterEntity)stoppedCharacters[i] != null)
             {
-                ((CharacterEntity)character[i]).ForceStop = false;
+                ((CharacterEntity)stoppedCharacters[i]).ForceStop = false;
             }
         }
         foreach (Transform element in transform)

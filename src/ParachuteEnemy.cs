@@ -41,8 +41,8 @@ public class ParachuteEnemy : BaseEnemy
         transform.localPosition = new Vector3(GameManager.Instance.gameCamera.transform.localPosition.x + 35.0f, 
                 GameManager.Instance.gameCamera.transform.localPosition.y + 20.0f, transform.localPosition.z);
 
-        int distanceToTarget = (int)inputs[0];
-        Level = AppearanceEnemy.GetEnemyLevelByDistance(distanceToTarget);
+        int distancePlayerCanRun = (int)inputs[0];
+        Level = AppearanceEnemy.GetEnemyLevelByDistance(distancePlayerCanRun);
 
         IsInited = true;
     }
@@ -160,10 +160,10 @@ public class ParachuteEnemy : BaseEnemy
         {
             ElapsedTimeToNextShoot = 0.0f;
 
-            Vector3 tempVec = TargetTransform.position;
+            Vector3 playerPos = TargetTransform.position;
             // Aim height is jittered within ±2 of the target.
-            tempVec = new Vector2(tempVec.x, UnityEngine.Random.Range(tempVec.y - 2.0f, tempVec.y + 2.0f));
-            CurrentWeapon.CreateBullet(tempVec);
+            playerPos = new Vector2(playerPos.x, UnityEngine.Random.Range(playerPos.y - 2.0f, playerPos.y + 2.0f));
+            CurrentWeapon.CreateBullet(playerPos);
 
             TimeToNextShoot = UnityEngine.Random.Range(MinTimeAttack, MaxTimeAttack); 
         }
@@ -293,7 +293,7 @@ public class ParachuteEnemy : BaseEnemy
         {
             base.InitWeapon();
 
-            Transform temp = Utilizer.FindChildByName(MyTransform, "Weapon");
+            Transform weaponParent = Utilizer.FindChildByName(MyTransform, "Weapon");
             GameObject go;
             // The int overload excludes the upper bound, so this yields 0, 1 or 2.
             int random = UnityEngine.Random.Range(0, 3);
@@ -302,28 +302,28 @@ public class ParachuteEnemy : BaseEnemy
                 case 0:
                     go = Instantiate(MyPrefabManager.GetObjectPrefabPath("Weapon/PISTOL")) as GameObject;
                     CurrentWeapon = go.GetComponent<WeaponBase>();
-                    go.transform.parent = temp;
+                    go.transform.parent = weaponParent;
                     go.transform.localPosition = Vector3.zero;
                     CurrentWeapon.Init(this, WeaponType.PISTOL);  
                     break;
                 case 1:
                     go = Instantiate(MyPrefabManager.GetObjectPrefabPath("Weapon/MACHINEGUN")) as GameObject;
                     CurrentWeapon = go.GetComponent<WeaponBase>();
-                    go.transform.parent = temp;
+                    go.transform.parent = weaponParent;
                     go.transform.localPosition = Vector3.zero;
                     CurrentWeapon.Init(this, WeaponType.MACHINEGUN);   
                     break;
                 case 2:
                     go = Instantiate(MyPrefabManager.GetObjectPrefabPath("Weapon/SHOTGUN")) as GameObject;
                     CurrentWeapon = go.GetComponent<WeaponBase>();
-                    go.transform.parent = temp;
+                    go.transform.parent = weaponParent;
                     go.transform.localPosition = Vector3.zero;
                     CurrentWeapon.Init(this, WeaponType.SHOTGUN);   
                     break;
                 default:
                     go = Instantiate(MyPrefabManager.GetObjectPrefabPath("Weapon/PISTOL")) as GameObject;
                     CurrentWeapon = go.GetComponent<WeaponBase>();
-                    go.transform.parent = temp;
+                    go.transform.parent = weaponParent;
                     go.transform.localPosition = Vector3.zero;
                     CurrentWeapon.Init(this, WeaponType.PISTOL);  
                     break;

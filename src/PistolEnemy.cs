@@ -228,12 +228,12 @@ public class PistolEnemy : BaseEnemy
 	{
 		// The pistol is created only on the first call. Later calls keep the existing weapon.
 		if (CurrentWeapon == null) {
-			Transform gunComponent = Utilizer.FindChildByName(MyTransform, "Weapon");
-			GameObject gunPrefab = (GameObject) Instantiate (MyPrefabManager.GetObjectPrefabPath("Weapon/Pistol"));
+			Transform weaponParent = Utilizer.FindChildByName(MyTransform, "Weapon");
+			GameObject gun = (GameObject) Instantiate (MyPrefabManager.GetObjectPrefabPath("Weapon/Pistol"));
 			
-			CurrentWeapon = gunPrefab.GetComponent<WeaponBase> ();
-			gunPrefab.transform.parent = gunComponent;
-			gunPrefab.transform.localPosition = Vector3.zero;
+			CurrentWeapon = gun.GetComponent<WeaponBase> ();
+			gun.transform.parent = weaponParent;
+			gun.transform.localPosition = Vector3.zero;
 			CurrentWeapon.Init (this,WeaponType.PISTOL);
 			
 		}

@@ -257,7 +257,7 @@ public class PlayerEntity_Scripts : CharacterEntity {
 	public float drag = 5f;
 	public void InitListWeapon()
 	{
-		GameObject objGunActiveList = null;
+		GameObject gunObject = null;
 		// Destroys weapons from an earlier call so re-initialising leaves no orphaned guns.
 		for(int i = 0; i < mWeaponList.Count; i++)
 		{
@@ -274,14 +274,14 @@ public class PlayerEntity_Scripts : CharacterEntity {
 				HUDManager.Instance.ChangeListWeapon(WeaponType.NONE, 0, 0, i);
 				mWeaponList.Add(null);
 			} else {
-			objGunActiveList =  Instantiate(MyPrefabManager.GetObjectPrefabPath("Weapon/"+((WeaponType)SaveManager.MyProfile.ListActiveWeapon[i]).ToString())) as GameObject;
+			gunObject =  Instantiate(MyPrefabManager.GetObjectPrefabPath("Weapon/"+((WeaponType)SaveManager.MyProfile.ListActiveWeapon[i]).ToString())) as GameObject;
 			
-			CurrentWeapon = objGunActiveList.GetComponent<WeaponBase>();
-			objGunActiveList.transform.parent = WeaponTransform;
+			CurrentWeapon = gunObject.GetComponent<WeaponBase>();
+			gunObject.transform.parent = WeaponTransform;
 			CurrentWeapon.Init(this, (WeaponType)SaveManager.MyProfile.ListActiveWeapon[i]);
-			objGunActiveList.transform.localPosition = Vector3.zero;
-			objGunActiveList.transform.localScale = Vector3.one;
-			objGunActiveList.SetActive(false);
+			gunObject.transform.localPosition = Vector3.zero;
+			gunObject.transform.localScale = Vector3.one;
+			gunObject.SetActive(false);
 			HUDManager.Instance.ChangeListWeapon((WeaponType)SaveManager.MyProfile.ListActiveWeapon[i], CurrentWeapon.Level, CurrentWeapon.BulletMax, i);
 			this.mWeaponList.Add(CurrentWeapon);	
 		}
@@ -301,29 +301,29 @@ public class PlayerEntity_Scripts : CharacterEntity {
 		if (CurrentActionType == ActionType.DIED) {
 						return;
 				}
-		Vector2 vector2 = new Vector2 ();
+		Vector2 aimPos = new Vector2 ();
 		
 		// Aims at the last finished touch; with no finished touch the aim point stays at the
 		// screen origin.
 		for (int i = 0; i < Input.touchCount; ++i) {
            if (Input.GetTouch(i).phase == TouchPhase.Ended) {
-               vector2 = Input.GetTouch(i).position;
+               aimPos = Input.GetTouch(i).position;
                break;
            }
        }
 		
 		// With isKeyboard set the aim is taken as already in world space and is not converted.
 		if (!isKeyboard) {
-			vector2 = GameManager.Instance.gameCamera.ScreenToWorldPoint (vector2);
+			aimPos = GameManager.Instance.gameCamera.ScreenToWorldPoint (aimPos);
 		}
 
-		if(MyTransform.position.x > vector2.x)
+		if(MyTransform.position.x > aimPos.x)
 		{
-			TranformPlayerScale(false);
+			TurnPlayer(false);
 		}
 		else
 		{
-			TranformPlayerScale(true);
+			TurnPlayer(true);
 		}
 		
 		if(CurrentWeapon.IsVibrating || CurrentWeapon.IsReloading || CurrentWeapon.BulletCurrent < 1)
@@ -343,8 +343,8 @@ public class PlayerEntity_Scripts : CharacterEntity {
 		}
 		else
 		{
-			CurrentWeapon.CreateBullet(vector2);
-			mTarget.transform.position = vector2;
+			CurrentWeapon.CreateBullet(aimPos);
+			mTarget.transform.position = aimPos;
 			mTarget.SetActive(true);
 		}
 	}
@@ -379,7 +379,7 @@ public class PlayerEntity_Scripts : CharacterEntity {
 		if (mShieldElectric.gameObject.activeSelf && mShieldElectric.isProtected) 
 		{
 			mShieldElectric.SetElectricPower(mShieldElectric.getElectricPower() - damage);
-			GetShootAtContact2(contactPoint);
+			ShowShieldHitEffect(contactPoint);
 		}
 		else
 		{
@@ -427,7 +427,7 @@ public class PlayerEntity_Scripts : CharacterEntity {
 		if (mShieldElectric.gameObject.activeSelf && mShieldElectric.isProtected) 
 		{
 			mShieldElectric.SetElectricPower(mShieldElectric.getElectricPower() - damage);
-			GetShootAtContact2(this.transform.position);
+			ShowShieldHitEffect(this.transform.position);
 		}
 		else
 		{
@@ -454,7 +454,7 @@ public class PlayerEntity_Scripts : CharacterEntity {
 			CheckDyingEffect();
 		}
 	}
-	public void GetShootAtContact2(Vector3 contactPoint)
+	public void ShowShieldHitEffect(Vector3 contactPoint)
 	{
 		// Pooled impact effect, parented to the shield so its local position can be clamped to the
 		// shield's area.
@@ -626,7 +626,7 @@ public class PlayerEntity_Scripts : CharacterEntity {
 						if(isFly)
 						{
 							CurrentActionType = ActionType.RUSH;
-							TranformPlayerScale(true);
+							TurnPlayer(true);
 						}
 						else
 						{
@@ -639,7 +639,7 @@ public class PlayerEntity_Scripts : CharacterEntity {
 					}
 					if(CurrentActionType == ActionType.RUN_FORWARD && isRush && isFly)
 					{
-						TranformPlayerScale(true);
+						TurnPlayer(true);
 						CurrentActionType = ActionType.RUN_BACK;
 					}
 				}
@@ -663,7 +663,7 @@ public class PlayerEntity_Scripts : CharacterEntity {
 							if(isFly)
 							{
 								CurrentActionType = ActionType.RUSH;
-								TranformPlayerScale(false);
+								TurnPlayer(false);
 							}
 							else
 							{
@@ -676,7 +676,7 @@ public class PlayerEntity_Scripts : CharacterEntity {
 						}
 						if(CurrentActionType == ActionType.RUN_FORWARD && isRush && isFly)
 						{
-							TranformPlayerScale(false);
+							TurnPlayer(false);
 							CurrentActionType = ActionType.RUN_BACK;
 						}
 					}
@@ -706,7 +706,7 @@ public class PlayerEntity_Scripts : CharacterEntity {
 		}
 	}
 	
-	private void TranformPlayerScale(bool isRight)
+	private void TurnPlayer(bool isRight)
 	{
 		if(isRight)
 		{
@@ -794,20 +794,20 @@ public class PlayerEntity_Scripts : CharacterEntity {
 	{
 		// A distance of 0 marks "no target yet"; an enemy exactly on the player would be treated
 		// the same.
-		float dis = 0.0f;
-		foreach(BaseEnemy tempEnemy in CharacterManager.Instance.ListEnemies)
+		float nearestDistance = 0.0f;
+		foreach(BaseEnemy enemy in CharacterManager.Instance.ListEnemies)
 		{
-			if(tempEnemy.CurrentActionType != ActionType.DIED)
+			if(enemy.CurrentActionType != ActionType.DIED)
 			{
-				if(dis == 0)
+				if(nearestDistance == 0)
 				{
-					dis = Vector2.Distance(this.transform.position, tempEnemy.transform.position);
-					mTargetPoint.transform.position = tempEnemy.transform.position;
+					nearestDistance = Vector2.Distance(this.transform.position, enemy.transform.position);
+					mTargetPoint.transform.position = enemy.transform.position;
 				}
-				else if(dis > Vector2.Distance(this.transform.position, tempEnemy.transform.position))
+				else if(nearestDistance > Vector2.Distance(this.transform.position, enemy.transform.position))
 				{
-					dis = Vector2.Distance(this.transform.position, tempEnemy.transform.position);
-					mTargetPoint.transform.position = tempEnemy.transform.position;
+					nearestDistance = Vector2.Distance(this.transform.position, enemy.transform.position);
+					mTargetPoint.transform.position = enemy.transform.position;
 				}
 			}
 		}

@@ -120,9 +120,9 @@ public class Rocket : WeaponBase
         go.transform.localScale = new Vector3(1, 1, 1);
 
         // Cache component
-        BulletBase bullet1 = go.GetComponent<BulletBase>();
+        BulletBase bullet = go.GetComponent<BulletBase>();
         // Simulate data.
-        bullet1.InitData(this.Attack, this.Speed, this.Range, this.Penetration, this.Diffusion, this.transform, posEnd);
+        bullet.InitData(this.Attack, this.Speed, this.Range, this.Penetration, this.Diffusion, this.transform, posEnd);
         // Activated only after InitData has run.
         go.SetActive(true);
     }

@@ -36,9 +36,9 @@ public class RocketBullet : BulletBase
 		mExplodeClone.SetActive(true);
 		// The damage value doubles as the blast radius: 13 for player rockets and 5 otherwise. The
 		// gizmo below always draws the player radius of 13.
-		Collider[] cjolliders = Physics.OverlapSphere(transform.position, Damage);
-		for (int i = 0; i < cjolliders.Length; i++) {
-			CharacterEntity character = cjolliders[i].gameObject.GetComponent<CharacterEntity>();
+		Collider[] colliders = Physics.OverlapSphere(transform.position, Damage);
+		for (int i = 0; i < colliders.Length; i++) {
+			CharacterEntity character = colliders[i].gameObject.GetComponent<CharacterEntity>();
 			// Colliders without a character component pass null here, so GetHit must tolerate a
 			// null character.
 			GetHit(character,true);

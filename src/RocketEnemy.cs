@@ -242,12 +242,12 @@ public class RocketEnemy : BaseEnemy
 	{
 		// The rocket launcher is instantiated only on the first call and kept afterwards.
 		if (CurrentWeapon == null) {
-			Transform gunComponent = Utilizer.FindChildByName(MyTransform, "Weapon");
-			GameObject gunPrefab = (GameObject) Instantiate (MyPrefabManager.GetObjectPrefabPath("Weapon/Rocket"));
+			Transform weaponParent = Utilizer.FindChildByName(MyTransform, "Weapon");
+			GameObject gun = (GameObject) Instantiate (MyPrefabManager.GetObjectPrefabPath("Weapon/Rocket"));
 			
-			CurrentWeapon = gunPrefab.GetComponent<WeaponBase> ();
-			gunPrefab.transform.parent = gunComponent;
-			gunPrefab.transform.localPosition = Vector3.zero;
+			CurrentWeapon = gun.GetComponent<WeaponBase> ();
+			gun.transform.parent = weaponParent;
+			gun.transform.localPosition = Vector3.zero;
 			CurrentWeapon.Init (this,WeaponType.ROCKET);
 			
 		}

@@ -88,28 +88,28 @@ public class ShieldElectric : BulletBase
 		// bullet touching it costs shield power and is removed.
 		if(isProtected)
 		{
-		Collider[] cjolliders = Physics.OverlapSphere(transform.position, searchingRange);
-		for (int i = 0; i < cjolliders.Length; i++) {
-			CharacterEntity character = cjolliders[i].gameObject.GetComponent<CharacterEntity>();
-			BulletBase bullet = cjolliders[i].gameObject.GetComponent<BulletBase>();
+		Collider[] colliders = Physics.OverlapSphere(transform.position, searchingRange);
+		for (int i = 0; i < colliders.Length; i++) {
+			CharacterEntity character = colliders[i].gameObject.GetComponent<CharacterEntity>();
+			BulletBase bullet = colliders[i].gameObject.GetComponent<BulletBase>();
 			if(character!=null)
 			{
-				if(LayerMask.LayerToName(cjolliders[i].gameObject.layer).Equals("Enemy"))
+				if(LayerMask.LayerToName(colliders[i].gameObject.layer).Equals("Enemy"))
 					if(character.CurrentCharacterType == CharacterType.ENEMY && character.CurrentHp > 0)
 				{
 					GetHit(character,true);
-					CharacterManager.Instance.player.GetShootAtContact2(character.transform.position);
+					CharacterManager.Instance.player.ShowShieldHitEffect(character.transform.position);
 				}
 			}else if(bullet!=null)
 			{
-				if(LayerMask.LayerToName(cjolliders[i].gameObject.layer).Equals("Bullet"))
+				if(LayerMask.LayerToName(colliders[i].gameObject.layer).Equals("Bullet"))
 					if(bullet.WeaponFire.Equals("Enemy"))
 					{
 						// Example: an enemy bullet with attack 40 against player defence 20 drains
 						// (20 - 5) / 10 = 1.5 power. This drain is not scaled by frame time,
 						// unlike contact damage, but is likewise clamped at zero.
 						SetElectricPower(ElectricPower - Mathf.Max(0, (bullet.Attack/2 - CharacterManager.Instance.player.Defence/4)/10));
-						CharacterManager.Instance.player.GetShootAtContact2(bullet.transform.position);
+						CharacterManager.Instance.player.ShowShieldHitEffect(bullet.transform.position);
 						bullet.RemoveBullet(transform);
 					}
 			}

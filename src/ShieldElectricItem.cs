@@ -33,11 +33,11 @@ public class ShieldElectricItem : BaseItem
             }
 			AudioManager.Instance.PlayEffectSound(SoundEffectType.ITEM);
 			avatar.SetSprite("pu_shield");
-			StartCoroutine(RecoveryHpForPlayer());
+			StartCoroutine(ActivateShieldForPlayer());
 		}
 	}
 
-    private IEnumerator RecoveryHpForPlayer()
+    private IEnumerator ActivateShieldForPlayer()
     {
         if(CharacterManager.Instance.player.CurrentActionType == ActionType.DIED
            || CharacterManager.Instance.player.CurrentHp <= 0)

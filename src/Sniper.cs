@@ -81,15 +81,15 @@ public class Sniper : WeaponBase
 		PlayAttackSound();
 		AnimationShot();
 		CartoucheAction();
-		BulletBase bulletPorject = GameManager.Instance.bulletPrefab.Spawn();
-		bulletPorject.transform.parent = CharacterManager.Instance.transform;
-		bulletPorject.transform.position = new Vector3(Turret.position.x,Turret.position.y,-0.1f);
-		bulletPorject.transform.localScale = new Vector3(1,1,1);
-		bulletPorject.gameObject.SetActive(true);
-		bulletPorject.InitData(Attack, Speed, Range, Penetration, Diffusion, transform,posEnd);
-		if(bulletPorject != null)
+		BulletBase bullet = GameManager.Instance.bulletPrefab.Spawn();
+		bullet.transform.parent = CharacterManager.Instance.transform;
+		bullet.transform.position = new Vector3(Turret.position.x,Turret.position.y,-0.1f);
+		bullet.transform.localScale = new Vector3(1,1,1);
+		bullet.gameObject.SetActive(true);
+		bullet.InitData(Attack, Speed, Range, Penetration, Diffusion, transform,posEnd);
+		if(bullet != null)
 		{
-			BulletManager.Instance.AddBulletList(bulletPorject);
+			BulletManager.Instance.AddBulletList(bullet);
 		}
 	}
 	

@@ -53,13 +53,13 @@ public class TankRocket : WeaponBase
 		AnimationShot();
 		// Each shot instantiates a new bullet and does not register it with BulletManager, unlike
 		// the sniper.
-		GameObject obj = Instantiate(BulletAsset) as GameObject;
-		obj.transform.parent = CharacterManager.Instance.transform;
-		obj.transform.position = new Vector3(Turret.position.x,Turret.position.y,-0.1f);
-		obj.transform.localScale = new Vector3(1,1,1);
+		GameObject bullet = Instantiate(BulletAsset) as GameObject;
+		bullet.transform.parent = CharacterManager.Instance.transform;
+		bullet.transform.position = new Vector3(Turret.position.x,Turret.position.y,-0.1f);
+		bullet.transform.localScale = new Vector3(1,1,1);
 		
-		obj.GetComponent<BulletBase>().InitData(Attack, Speed, Range, Penetration, Diffusion, transform,posEnd);
-		obj.SetActive(true);
+		bullet.GetComponent<BulletBase>().InitData(Attack, Speed, Range, Penetration, Diffusion, transform,posEnd);
+		bullet.SetActive(true);
 	}
 	
 	protected override void AnimationShot ()

@@ -309,12 +309,12 @@ public class WeaponBase : WeaponStatus
 		CurrentAnimator = Utilizer.FindChildByName(MyTransform, "Gun").GetComponent<tk2dSpriteAnimator>();
 	}
 
-	public virtual void Init(CharacterEntity charater,WeaponType weaponType)
+	public virtual void Init(CharacterEntity character,WeaponType weaponType)
 	{
 		myTransform = transform;
 		parentTransform = myTransform.parent;
-		CurrentCharacter = charater;
-		CurrentCharacterType = charater.CurrentCharacterType;
+		CurrentCharacter = character;
+		CurrentCharacterType = character.CurrentCharacterType;
 		mWeaponType = weaponType;
 		// Runs last because InitData reads the character type set just above.
 		InitData(WeaponDataTemp.GetWeaponData(weaponType));
@@ -361,20 +361,20 @@ public class WeaponBase : WeaponStatus
 				return;
 			}
 			
-			float value = 0;
+			float damage = 0;
 			
 			if(targetCharacter.tag.Equals("Player"))
 			{
 				// Damage to the player is a fifth of what the same hit deals to an enemy. Targets
 				// with any other tag receive 0.
-				value = (Attack / 2.0f - targetCharacter.Defence / 4.0f) / 5;
+				damage = (Attack / 2.0f - targetCharacter.Defence / 4.0f) / 5;
 			}
 			else if(targetCharacter.tag.Equals("Enemy"))
 			{
-				value = Attack / 2.0f - targetCharacter.Defence / 4.0f;
+				damage = Attack / 2.0f - targetCharacter.Defence / 4.0f;
 			}
 			
-			targetCharacter.GetHit(value);
+			targetCharacter.GetHit(damage);
 		}
 	}
 	

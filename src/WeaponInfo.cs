@@ -124,12 +124,12 @@ public class WeaponInfo : WeaponStatus
 		mNumberSort = numberSort;
 		
 		// Uses the table stats for that level, not the scaling formula from WeaponBase.
-		object[] obj = WeaponDataTemp.GetWeaponDataByLevel(level,weaponType);
+		object[] data = WeaponDataTemp.GetWeaponDataByLevel(level,weaponType);
 		
-		Attack = (int)obj[0];
-		TimeToNextAttack = (float)obj[4];
-		BulletMax = (int)obj[2];
-		ReloadTime = (float)obj[5];
+		Attack = (int)data[0];
+		TimeToNextAttack = (float)data[4];
+		BulletMax = (int)data[2];
+		ReloadTime = (float)data[5];
 
 		if (PanelWeaponUpgrade != null)
 			mPanelWeaponUpgrade = PanelWeaponUpgrade;

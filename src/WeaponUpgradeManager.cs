@@ -36,7 +36,7 @@ public class WeaponUpgradeManager : BaseWindow
 	/// <summary>
 	/// Save weaponInfo
 	/// </summary>
-	WeaponInfo 		mWeaponBase;
+	WeaponInfo 		mWeaponInfo;
 
 	/// <summary>
 	/// The info of weapon which will be upgraded
@@ -58,7 +58,7 @@ public class WeaponUpgradeManager : BaseWindow
 	{
 		// The caller's WeaponInfo is kept so a successful upgrade or unlock can refresh that same
 		// entry in the list.
-		mWeaponBase = weaponInfo;
+		mWeaponInfo = weaponInfo;
 		
 		if(Utilizer.FindChildByName(transform,"WeaponCurrent"))
 		{
@@ -118,7 +118,7 @@ public class WeaponUpgradeManager : BaseWindow
 	private void SetLocalText()
 	{
 		strNameWeapon = string.Empty;
-		switch (mWeaponBase.WeaponType) {
+		switch (mWeaponInfo.WeaponType) {
 		case WeaponType.PISTOL :
 			strNameWeapon = "PISTOL";
 			break;
@@ -232,12 +232,12 @@ public class WeaponUpgradeManager : BaseWindow
 			
 			AudioManager.Instance.PlayEffectSound(SoundEffectType.UPGRADE);
 
-			mWeaponBase.InitData(mWeaponBase.WeaponType,
+			mWeaponInfo.InitData(mWeaponInfo.WeaponType,
 			                     SaveManager.MyProfile.GetLevel(mWeaponType),
-			                     mWeaponBase.NumberSort,null,null,null,null,null);
+			                     mWeaponInfo.NumberSort,null,null,null,null,null);
 			
 			// Re-running InitData picks up the new level, the next price and the reduced balance.
-			InitData(mWeaponBase);
+			InitData(mWeaponInfo);
 		}
 		else 
 		{
@@ -273,17 +273,17 @@ public class WeaponUpgradeManager : BaseWindow
 			// taken on every successful press.
 			SaveManager.MyProfile.Money = mPlayerMoney - mWeaponMoney;
 			
-			int[] array = SaveManager.MyProfile.ListUnlockWeapon;
+			int[] unlockList = SaveManager.MyProfile.ListUnlockWeapon;
 			
 			// The weapon's enum value is used as an index into the unlock array.
-			array[(int)mWeaponType] = 1;
+			unlockList[(int)mWeaponType] = 1;
 			
 			// The property is assigned again so the profile setter runs with the changed array.
-			SaveManager.MyProfile.ListUnlockWeapon = array;
+			SaveManager.MyProfile.ListUnlockWeapon = unlockList;
 			
-			mWeaponBase.InitData(mWeaponBase.WeaponType,
+			mWeaponInfo.InitData(mWeaponInfo.WeaponType,
 			                     SaveManager.MyProfile.GetLevel(mWeaponType),
-			                     mWeaponBase.NumberSort,null,null,null,null,null);
+			                     mWeaponInfo.NumberSort,null,null,null,null,null);
 			
 			HideWindow();
 		}
