@@ -74,7 +74,7 @@ public class GameManager : MonoBehaviour
         QualitySettings.vSyncCount = 0;
         Application.targetFrameRate = 60;
 
-        NGUIDebug.Log(new object[0]);
+        NGUIDebug.Log();
         CharacterManager.Instance.Init();
         CheckPointManager.Instance.Init();
         MapManager.Instance.Init();

@@ -46,7 +46,7 @@ public class Sniper : WeaponBase
 		
 		// Shows the first reload frame, "reload_sniper0001", so the gun appears at rest after a
 		// switch.
-		CurrentAnimator.GetComponent<tk2dSprite>().SetSprite("reload_sniper" + 1.ToString("0000"));
+		CurrentAnimator.GetComponent<tk2dSprite>().SetSprite("reload_sniper0001");
 		
 		if(IsReloading)
 		{

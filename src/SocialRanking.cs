@@ -40,6 +40,4 @@ public class SocialRanking : MonoBehaviour {
 		
 		Social.ShowLeaderboardUI();
 	}
-
-	static System.Action<IScore[]> ru;
 }

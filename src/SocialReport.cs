@@ -21,7 +21,6 @@ public class SocialReport : ScriptableObject {
     private const string ACHIVEMENT_ID_K100 = "stickman.achivement.kill100";
     private const string ACHIVEMENT_ID_K300 = "stickman.achivement.kill300";
     private const string ACHIVEMENT_ID_K500 = "stickman.achivement.kill500";
-    private static System.Action<bool> rw;
     /// <summary>
     /// Progress value passed for every achievement: 100 means fully completed, so each one is
     /// reported as unlocked, never partially.
