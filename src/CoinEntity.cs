@@ -34,14 +34,14 @@ public class CoinEntity : MonoBehaviour
 			// The coin is reparented to the player so it rises above them while they move.
 			transform.parent = collision.transform;
 			
-			Vector3 tmp = Vector3.zero;
+			Vector3 start = Vector3.zero;
 			
-			transform.localPosition = tmp;
+			transform.localPosition = start;
 			
 			Vector3[] arrPaths = new Vector3[3];
-			arrPaths[0] = tmp;
-			arrPaths[1] = tmp + new Vector3(0,8,0);
-			arrPaths[2] = tmp + new Vector3(0,5,0);
+			arrPaths[0] = start;
+			arrPaths[1] = start + new Vector3(0,8,0);
+			arrPaths[2] = start + new Vector3(0,5,0);
 			
 			// Flies up 8 units, then settles back to 5 above the player, before being removed.
 			iTween.MoveTo(gameObject, iTween.Hash("movetopath",false,"islocal",true, "path", arrPaths , "time", 0.5f, "easetype",iTween.EaseType.linear,"oncomplete","completeMove"));
